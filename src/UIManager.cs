@@ -1,0 +1,106 @@
+using System;
+using System.Reflection;
+using UnityEngine;
+
+/// <summary>
+/// Runs before default scripts so Instance is assigned before other Awake or Start code asks for a
+/// window.
+/// </summary>
+[DefaultExecutionOrder(-100)]
+public class UIManager : MonoBehaviour {
+    public GameObject[] mPrefabList;
+
+    public static UIManager Instance;
+
+    public bool hideOnStart;
+
+    public GameObject mUILockMask;
+
+    private void Awake() {
+        UIManager.Instance = this;
+        // Children placed in the scene start hidden and are shown again when GetWindow finds them.
+        if (this.hideOnStart) {
+            foreach (Transform item in base.transform) {
+                item.gameObject.SetActive(value: false);
+            }
+        }
+
+        // Keeps the lock mask on top of its siblings so it covers every screen when enabled.
+        this.LockUserTouch(_lock: false);
+    }
+
+    public void LockUserTouch(bool _lock) {
+        if ((bool)this.mUILockMask) {
+            this.mUILockMask.transform.SetAsLastSibling();
+            this.mUILockMask.SetActive(_lock);
+        }
+    }
+
+    /// <summary>
+    /// Returns the first prefab carrying a T component, so list order decides between prefabs that
+    /// share a type; null when none match.
+    /// </summary>
+    public GameObject GetFromPrefab<T>() {
+        for (int i = 0; i < this.mPrefabList.Length; i++) {
+            if (this.mPrefabList[i].GetComponent<T>() != null) {
+                return this.mPrefabList[i];
+            }
+        }
+
+        return null;
+    }
+
+    /// <summary>
+    /// Reuses an existing child with a T component by activating it, otherwise instantiates the
+    /// matching prefab under this manager; returns default(T) if T is not a Component or nothing
+    /// matches.
+    /// </summary>
+    public T GetWindow<T>() {
+        T result = default(T);
+        if (typeof(T).IsSubclassOf(typeof(Component))) {
+            foreach (Transform item in base.transform) {
+                T component = item.GetComponent<T>();
+                if (component != null) {
+                    GameObject gameObject = null;
+                    // T is generic, so the gameObject property is read through reflection.
+                    PropertyInfo property = component.GetType().GetProperty("gameObject");
+                    gameObject = (GameObject)property.GetValue(component);
+                    if (gameObject != null) {
+                        gameObject.SetActive(value: true);
+                        result = component;
+                        break;
+                    }
+                }
+            }
+
+            if (result == null) {
+                GameObject fromPrefab = GetFromPrefab<T>();
+                if (fromPrefab != null) {
+                    GameObject gameObject2 = UnityEngine.Object.Instantiate(fromPrefab);
+                    gameObject2.transform.SetParent(base.transform);
+                    // Resets the local transform after reparenting so the new screen sits at the
+                    // manager's origin with unit scale.
+                    gameObject2.transform.localScale = Vector3.one;
+                    gameObject2.transform.localEulerAngles = Vector3.zero;
+                    gameObject2.transform.localPosition = Vector3.zero;
+                    RectTransform component2 = gameObject2.GetComponent<RectTransform>();
+                    if ((bool)component2) {
+                        // Zero offsets stretch the rect to fill the parent when its anchors span
+                        // it.
+                        component2.offsetMin = new Vector2(0f, 0f);
+                        component2.offsetMax = new Vector2(0f, 0f);
+                    }
+
+                    gameObject2.SetActive(value: true);
+                    result = gameObject2.GetComponent<T>();
+                }
+            }
+        }
+
+        return result;
+    }
+
+    public T OpenWindow<T>() {
+        return GetWindow<T>();
+    }
+}
