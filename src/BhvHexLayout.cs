@@ -91,6 +91,11 @@ public class BhvHexLayout : MonoBehaviour
     }
 
 
+    private void OnValidate()
+    {
+        UpdateLayout();
+    }
+
     void UpdateLayout()
     {
         var a = GetHexLayoutPositions(boardRadius, width, innerRadius);

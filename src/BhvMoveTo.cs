@@ -149,5 +149,6 @@ public class BhvMoveTo : MonoBehaviour
 
     void OnComplete()
     {
+        OnFinishEvents?.Invoke();
     }
 }

@@ -4,7 +4,6 @@ using UnityEngine;
 using UnityEngine.U2D;
 using UnityEngine.UI;
 using TelbeNex;
-using Path = VelbeTec.Path;
 using LinkSystem;
 
 /// <summary>

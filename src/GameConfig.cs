@@ -1,4 +1,3 @@
-using UnityEditor;
 using UnityEngine;
 
 [CreateAssetMenu(fileName = "GameConfig", menuName = "Common/GameConfig", order = 0)]

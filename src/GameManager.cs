@@ -142,7 +142,7 @@ public class GameManager : MonoBehaviour
             "left;right;left;right;left;right;wait,3;align,3",
             "up;down;left;right;restart",
             "rotate,90;rotate,90;rotate,-90;rotate,-90;restart",
-            "up,1;up,2;up,3;up4;restart",
+            "up,1;up,2;up,3;up,4;restart",
             "up,1;keep,3;move,1,1;move,-1,-1;",
             "flip;mirror;mirror;flip;restart",
             "move,3,3;restart",

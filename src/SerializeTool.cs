@@ -8,14 +8,14 @@ public class SerializeTool
     public delegate T ConvertToObjectDelegate<T>(string str);
 
     /// <summary>
-    /// The shape comes from SplitTwice on ',' and '|'. Without a converter, every cell is
+    /// The shape comes from SplitTwice on rows '|' and items ',', as Save2DToString joins them. Without a converter, every cell is
     /// default(T) and only the shape is kept.
     /// </summary>
     public static T[][] Load2DFromString<T>(string array2dStr, ConvertToObjectDelegate<T> unityAction = null)
     {
         char              seperator  = ',';
         char              seperator2 = '|';
-        var               list       = array2dStr.SplitTwice(seperator, seperator2);
+        var               list       = array2dStr.SplitTwice(seperator2, seperator);
         T[][] dest = new T[][] { };
         Array.Resize(ref dest, list.Length);
         for (int x = 0; x < dest.Length; x++)

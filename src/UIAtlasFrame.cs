@@ -1,5 +1,4 @@
 using System;
-using UnityEditor;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.U2D;
@@ -132,7 +131,6 @@ public class UIAtlasFrame : MonoBehaviour
             //使用默认帧图
             sprite = defaultSprite;
             _index = 0;
-            return sprite.name;
         }
         //设置帧图
         GetComponent<Image>().sprite = sprite;

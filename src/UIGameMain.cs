@@ -2,7 +2,6 @@ using UnityEngine;
 
 using UnityEngine.UI;
 using DG.Tweening;
-using SimpleJSON;
 
 
 
@@ -92,14 +91,13 @@ public class UIGameMain : MonoBehaviour
         Transform shuffle = buttonGroup.transform.GetChild(0); //重排按钮
         Transform skin = buttonGroup.transform.GetChild(1); //换肤按钮
 
-        // Each label shows the other counter (shuffle shows itemSkin), and the same crossed
-        // pairing drives the free badge.
-        shuffle.GetComponentInChildren<Text>().text = $"{GameSave.data.itemSkin}";
-        skin.GetComponentInChildren<Text>().text = $"{GameSave.data.itemShuffle}";
+        // Each label shows its own counter, and the same pairing drives the free badge.
+        shuffle.GetComponentInChildren<Text>().text = $"{GameSave.data.itemShuffle}";
+        skin.GetComponentInChildren<Text>().text = $"{GameSave.data.itemSkin}";
 
         // The free badge shows at zero stock; the ?. lets a button without one pass.
-        shuffle.Find("bg/free")?.gameObject.SetActive(GameSave.data.itemSkin <= 0);
-        skin.Find("bg/free")?.gameObject.SetActive(GameSave.data.itemShuffle <= 0);
+        shuffle.Find("bg/free")?.gameObject.SetActive(GameSave.data.itemShuffle <= 0);
+        skin.Find("bg/free")?.gameObject.SetActive(GameSave.data.itemSkin <= 0);
     }
 
     /// <summary>

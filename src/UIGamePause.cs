@@ -2,7 +2,6 @@ using UnityEngine;
 
 using UnityEngine.UI;
 using DG.Tweening;
-using SimpleJSON;
 using VelbeTec;
 
 public class UIGamePause : MonoBehaviour

@@ -1,6 +1,4 @@
 using UnityEngine;
-using SimpleJSON;
-using UnityEngine.Networking;
 using UnityEngine.UI;
 
 using VelbeTec;

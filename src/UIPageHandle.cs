@@ -20,7 +20,7 @@ public class UIPageHandle : UIBaseTab
                 Transform trans = GameObject.Instantiate (first);
                 trans.SetParent (this.transform);
                 trans.transform.localScale = Vector3.one;
-                trans.transform.localEulerAngles = Vector3.one;
+                trans.transform.localEulerAngles = Vector3.zero;
             }
         } else {
             foreach (Transform child in transform){

@@ -78,7 +78,7 @@ public class UIPageView : MonoBehaviour, IBeginDragHandler, IEndDragHandler
 		//获取组件
 		rect = transform.GetComponent<ScrollRect>();
 		RectTransform rectT = GetComponent<RectTransform>();
-        int cellCount = pageMax;
+        int cellCount = cellPrefabFillCount;
         float contentWidth = cellCount * rectT.rect.width;
         content.sizeDelta = new Vector2(contentWidth, rectT.rect.height);
 

@@ -106,7 +106,7 @@ public class UIRollNumber : MonoBehaviour
             {
                 minuteStr = "0" + minute;
             }
-            return (hour + 58).ToString() + minuteStr + ":" + secondStr;
+            return hour + ":" + minuteStr + ":" + secondStr;
         }
         else
         {

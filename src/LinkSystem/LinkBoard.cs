@@ -667,7 +667,7 @@ namespace LinkSystem
                     // the call returns false.
                     if (col == row)
                     {
-                        ArrayTool.Rotate2D(slotList, actionParam1Int);
+                        slotList = ArrayTool.Rotate2D(slotList, actionParam1Int);
                     }
                     else
                     {

@@ -111,6 +111,37 @@ namespace VelbeTec
         public delegate bool CheckEmptyDelegate<T>(T t);
 
         /// <summary>
+        /// 把非空的元素依原順序靠到一邊：edgeDir 為正靠高索引端，為負靠低索引端，空位補到另一端
+        /// </summary>
+        /// <param name="CheckEmptyCallback">檢查是否為空值的delegate</param>
+        public static void MoveAlginEdge<T>(T[] array, int edgeDir, CheckEmptyDelegate<T> CheckEmptyCallback)
+        {
+            if (edgeDir == 0)
+            {
+                return;
+            }
+
+            List<T> items = new List<T>();
+            List<T> empties = new List<T>();
+            foreach (T t in array)
+            {
+                (CheckEmptyCallback(t) ? empties : items).Add(t);
+            }
+
+            if (edgeDir > 0)
+            {
+                empties.AddRange(items);
+                items = empties;
+            }
+            else
+            {
+                items.AddRange(empties);
+            }
+
+            items.CopyTo(array);
+        }
+
+        /// <summary>
         /// 移動陣列，並把偏移量的空位補滿
         /// </summary>
         /// <param name="CheckEmptyCallback">檢查是否為空值的delegate</param>

@@ -95,7 +95,7 @@ namespace VelbeTec
 		{
 			if( a > b || start > b ) return 1f;
 			if( a < start || start > a ) return 0f;
-			return ( a - start ) / b;
+			return ( a - start ) / ( b - start );
 		}
 
 		public static float Average( float[] arr )
