@@ -9,7 +9,8 @@ public static class Program
     {
         Scenes.Register();
         SceneManager.LoadScene("Game");
-        Host.Frame();
+        Host.Frame(); // the scene loads at the end of this frame
+        Host.Frame(); // Start runs: top bar and home screen
         Host.Run(Console.In, Console.Out);
     }
 }

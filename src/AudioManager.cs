@@ -74,6 +74,7 @@ public class AudioManager : SingletonMonoBehaviour<AudioManager>
         // The clip is only reloaded and restarted when the name differs from curMusicName.
         if (!fileName.Equals(curMusicName))
         {
+            curMusicName = fileName;
             audioClip = Resources.Load(PATH_BGM + fileName) as AudioClip;
 
             curAudioBGM.clip = audioClip;

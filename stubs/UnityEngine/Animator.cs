@@ -6,8 +6,9 @@ namespace UnityEngine
 {
     public class Animator : Behaviour
     {
-        private readonly Dictionary<string, float> floats = new Dictionary<string, float>();
-        private readonly HashSet<string> triggers = new HashSet<string>();
+        // Host side: the tests read what was set.
+        internal readonly Dictionary<string, float> floats = new Dictionary<string, float>();
+        internal readonly HashSet<string> triggers = new HashSet<string>();
 
         public void SetFloat(string name, float value)
         {

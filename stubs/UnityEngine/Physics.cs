@@ -28,6 +28,14 @@ namespace UnityEngine
     public struct RaycastHit
     {
         private Vector3 m_Point;
+        private Transform m_Transform;
+
+        // Host side: the world has no colliders, so a test makes the hit a ray would give.
+        internal RaycastHit(Vector3 point, Transform transform)
+        {
+            m_Point = point;
+            m_Transform = transform;
+        }
 
         public Vector3 point
         {
@@ -35,8 +43,7 @@ namespace UnityEngine
             set { m_Point = value; }
         }
 
-        // No collider is ever hit here, so there is never a transform.
-        public Transform transform => null;
+        public Transform transform => m_Transform;
     }
 
     public static class Physics
