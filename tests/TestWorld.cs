@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection;
 using System.Runtime.CompilerServices;
 using UnityEngine;
 
@@ -17,6 +18,15 @@ public static class TestWorld
         Host.Reset();
         PlayerPrefs.FilePath = Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid().ToString("N") + ".json");
         VelbeTec.Singleton<GameSave>.Destroy();
+        // The game's statics start over as in a new run.
+        typeof(GameManager).GetField("hasInited", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
+        GameManager.SkipHomeMenuFlag = false;
+        UIEditMain.TryPlayFlag = false;
+        UIEditMain.firstEnter = false;
+        UIEditMain.LastEditBoard = "";
+        UIEditMain.LastEditCommand = "";
+        UIEditMain.LastEditPairs = 6;
+        UIEditMain.LastEditLevel = 1;
     }
 
     static string FindRoot([CallerFilePath] string file = "")

@@ -40,7 +40,7 @@ public static class GameScene
         {
             TopState(templates),
             Home(templates),
-            Main(templates),
+            GameMain(templates),
             Result(templates),
             Pause(templates),
             Settings(templates),
@@ -134,7 +134,7 @@ public static class GameScene
         return go;
     }
 
-    static GameObject Main(Transform templates)
+    static GameObject GameMain(Transform templates)
     {
         var go = Template("UIGameMain", templates, 1080, 1920);
         var main = go.AddComponent<UIGameMain>();
