@@ -245,44 +245,14 @@ namespace UnityEngine
             }
         }
 
-        private static readonly Dictionary<Type, int> s_Orders = new Dictionary<Type, int>();
-
         private static int ExecutionOrder(Type type)
         {
-            if (!s_Orders.TryGetValue(type, out int order))
-            {
-                for (Type t = type; t != null; t = t.BaseType)
-                {
-                    CustomAttributeData a = t.GetCustomAttributesData().FirstOrDefault(d => d.AttributeType == typeof(DefaultExecutionOrder));
-                    if (a != null)
-                    {
-                        order = (int)a.ConstructorArguments[0].Value;
-                        break;
-                    }
-                }
-                s_Orders[type] = order;
-            }
-            return order;
+            return type.GetCustomAttribute<DefaultExecutionOrder>()?.order ?? 0;
         }
 
         internal static IEnumerable<Type> RequiredTypes(Type type)
         {
-            for (Type t = type; t != null; t = t.BaseType)
-            {
-                foreach (CustomAttributeData a in t.GetCustomAttributesData())
-                {
-                    if (a.AttributeType == typeof(RequireComponent))
-                    {
-                        foreach (CustomAttributeTypedArgument arg in a.ConstructorArguments)
-                        {
-                            if (arg.Value is Type req)
-                            {
-                                yield return req;
-                            }
-                        }
-                    }
-                }
-            }
+            return type.GetCustomAttributes<RequireComponent>().Select(a => a.m_Type0);
         }
 
         internal static bool NeedsRect(Type type)
@@ -486,11 +456,7 @@ namespace UnityEngine
             {
                 if (b.m_Started && b.m_EnableSent && !b.m_Destroyed)
                 {
-                    MethodInfo m = FindMethod(b.GetType(), message);
-                    if (m != null)
-                    {
-                        Call(b, m, null);
-                    }
+                    Send(b, message);
                 }
             }
         }

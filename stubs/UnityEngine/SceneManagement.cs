@@ -85,15 +85,7 @@ namespace UnityEngine.SceneManagement
                 Runtime.DestroyNow(go);
             }
             s_Active = new Scene { m_BuildIndex = scene.buildIndex, m_Name = scene.name };
-            Runtime.BeginBuild();
-            try
-            {
-                scene.build();
-            }
-            finally
-            {
-                Runtime.EndBuild();
-            }
+            Host.Build(scene.build);
         }
 
         internal static void Reset()
