@@ -82,7 +82,10 @@ public class AudioManager : SingletonMonoBehaviour<AudioManager>
             curAudioBGM.Play();
             _pauseCacheMusicVolume = curAudioBGM.volume;
             if (fade)
+            {
+                curAudioBGM.volume = 0;
                 curAudioBGM.DOFade(volume * volumeBGM, fadeTime);
+            }
             // When music is off, the track still starts but stays muted, so turning music on later
             // unmutes it in place.
             if (!canPlayMusic)

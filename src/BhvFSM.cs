@@ -159,6 +159,7 @@ public class BhvFSM : MonoBehaviour
         if (lastState == null)
         {
             Debug.LogWarning("FSM:STATE " + state + " NOT IN LIST");
+            return;
         }
         // Exit is sent before the fields change, so the exit handler still sees currentState as
         // the state being left.

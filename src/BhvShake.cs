@@ -85,13 +85,15 @@ public class BhvShake : MonoBehaviour
         }
         float deltaTime = Time.deltaTime;
         _timer -= deltaTime;
-        // On the ending frame the position is restored, but the offset below is still applied once
-        // after it.
+        // On the ending frame the position is restored and no offset is applied after it.
         if (_timer <= 0)
         {
             isShaking = false;
             if (!moveingMode)
+            {
                 transform.localPosition = _originPos;
+                return;
+            }
         }
 
 
@@ -123,6 +125,7 @@ public class BhvShake : MonoBehaviour
             {
                 isShaking = false;
                 transform.localPosition = _originPos;
+                return;
             }
         }
         // Moving mode adds offsets cumulatively, so the object drifts. Otherwise each offset is

@@ -11,11 +11,11 @@ public class UIButtonTween : PresetTween
     /// </summary>
     private UnityEngine.UI.Button button;
 
-    // Start is called before the first frame update
-    void Start()
+    // Awake is called when the script instance is being loaded
+    void Awake()
     {
         this.button = this.GetComponent<UnityEngine.UI.Button>();
-        // Bound once, in Start, so every press of the button runs the preset tween.
+        // Bound once, in Awake, leaving PresetTween's Start to keep the scale, so every press of the button runs the preset tween.
         this.button.onClick.AddListener(this.RunTween);
     }
 }

@@ -299,6 +299,7 @@ public class UIGroupAnimate : MonoBehaviour
         {
             CacheAllChildrenInfo();
             AnimateEnter(transform, this.animateType, easePopIn, easeValuePopIn, speedPopIn, delayTime, offsetDelayTime);
+            return;
         }
         // The object must be active before caching and tweening, or the children would stay
         // hidden.

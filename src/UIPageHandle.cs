@@ -40,9 +40,8 @@ public class UIPageHandle : UIBaseTab
     protected override void UpdateTabState(GameObject handle, bool selected)
     {
         Graphic graphic = null;
-        // Assumes the handle has a child; the child's Graphic is tinted, otherwise the handle's
-        // own.
-        if (handle.transform.GetChild(0))
+        // With a child, the child's Graphic is tinted, otherwise the handle's own.
+        if (handle.transform.childCount > 0)
         {
             graphic = handle.transform.GetChild(0).GetComponent<Graphic>();
         }

@@ -25,7 +25,7 @@ public class UIPageView : MonoBehaviour, IBeginDragHandler, IEndDragHandler
     public int page{
 		get{
 			if (currentPageIndex < 0) {
-                currentPageIndex = 0;
+                return 0;
 			}
 			return currentPageIndex;
 		}

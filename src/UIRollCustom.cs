@@ -84,6 +84,7 @@ public class UIRollCustom : MonoBehaviour
         {
             if (!isDelayWait)
             {
+                isDelayWait = true;
                 Invoke("ActiveScroll", runWaitTimer);
             }
         }
@@ -112,6 +113,7 @@ public class UIRollCustom : MonoBehaviour
     {
         isDelayWait = false;
         isScrolling = true;
+        scrollStartEvent.Invoke();
     }
 
     void UpdateComp()
@@ -154,6 +156,7 @@ public class UIRollCustom : MonoBehaviour
         if (Mathf.Abs(this.value - _targetValue) <= 0.001f)
         {
             this.value = _targetValue;
+            UpdateComp();
 
             scrollEndEvent.Invoke();
             this.isScrolling = false;

@@ -253,6 +253,7 @@ public class UIRollNumber : MonoBehaviour
     {
         isDelayWait = false;
         isScrolling = true;
+        scrollStartEvent.Invoke();
     }
 
     void UpdateText()
@@ -308,6 +309,7 @@ public class UIRollNumber : MonoBehaviour
         if (Mathf.Abs(this.value - _targetValue) <= 0.001f)
         {
             this.value = _targetValue;
+            UpdateText();
 
             scrollEndEvent.Invoke();
             this.isScrolling = false;

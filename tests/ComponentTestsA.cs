@@ -213,7 +213,7 @@ public class ComponentTestsA
             x.speedMax = 2;
             x.OnFinishEvents.AddListener(() => done++);
         });
-        m.MoveTo(new Vector3(1, 0, 0));
+        m.MoveTo(new Vector3(1.000003f, 0, 0)); // the last step leaves a gap of 3e-6: the facing stays
         Host.Wait(0.25f);
         Near(new Vector3(0.5f, 0, 0), m.transform.position, 0.05f);
         Assert.Equal(0, done);
@@ -271,7 +271,11 @@ public class ComponentTestsA
         var end = s.transform.localPosition;
         Host.Wait(0.2f);
         Assert.Equal(end, s.transform.localPosition);
-        Near(origin, end, 0.09f);
+        Assert.Equal(origin, end);
+        s.decayMode = true; s.shakeTime = 5; // the decay ends this shake before its time does
+        s.Shake();
+        Host.Wait(3.5f);
+        Assert.Equal(origin, s.transform.localPosition);
     }
 
     [Fact]
@@ -436,6 +440,11 @@ public class ComponentTestsA
         ps.Stop();
         Assert.False(fx.activeSelf);
         Assert.Contains(fx, pool.stack);
+        Assert.Same(fx, pool.Get()); // plays again, and a non-looping system ends after 5 s
+        Host.Wait(4.9f);
+        Assert.True(fx.activeSelf);
+        Host.Wait(0.2f);
+        Assert.False(fx.activeSelf);
     }
 
     [Fact]
@@ -478,6 +487,8 @@ public class ComponentTestsA
         Host.Frame();
         fsm.ChangeState("jump");
         Assert.Equal("idle", fsm.preState);
+        fsm.ChangeState("fly"); // not in the list: warned, nothing changes
+        Assert.Equal("jump", fsm.currentState);
         Assert.Equal(0f, fsm.duration);
         fsm.paused = true;
         Host.Frame();
@@ -699,16 +710,17 @@ public class ComponentTestsA
     public void PresetTweenAndButtonTween_PunchFadeAndWave()
     {
         var btn = new GameObject("btn", typeof(Image), typeof(UIButtonTween)); // RequireComponent adds the Button
+        btn.transform.localScale = Vector3.one * 0.8f;
         Host.Frame();
         Assert.True(Host.Click("btn"));
         float punch = 0;
         for (int i = 0; i < 30; i++)
         {
             Host.Frame();
-            punch = Math.Max(punch, (btn.transform.localScale - Vector3.one).magnitude);
+            punch = Math.Max(punch, (btn.transform.localScale - Vector3.one * 0.8f).magnitude);
         }
         Assert.True(punch > 0.02f);
-        Near(Vector3.one, btn.transform.localScale);
+        Near(Vector3.one * 0.8f, btn.transform.localScale);
 
         var fade = Make<PresetTween>(x =>
         {
@@ -834,6 +846,10 @@ public class ComponentTestsA
         am.StopBGM(true, 0.2f);
         Host.Wait(0.3f);
         Assert.False(am.curAudioBGM.isPlaying);
+        am.PlayBGM("bgm1", 0.6f, true, 1); // fades in from silence
+        Assert.Equal(0f, am.curAudioBGM.volume);
+        Host.Wait(1.1f);
+        Assert.Equal(0.6f, am.curAudioBGM.volume);
 
         am.SetSoundOpen(false);
         Assert.Equal(0, PlayerPrefs.GetInt("_can_play_sound", 1));

@@ -221,6 +221,16 @@ public class ComponentTestsB
         Assert.All(Enumerable.Range(0, 4), i => Assert.Equal(0.6f, A(i)));
         h.Init(0, 2);
         Assert.Equal("1100", Act(h.transform));
+
+        // A dot with no child tints its own Graphic.
+        Host.Build(() =>
+        {
+            var go = UI("Plain");
+            UI("Dot", go.transform, typeof(Image));
+            h = go.AddComponent<UIPageHandle>();
+        });
+        h.Init(0, 2);
+        Assert.Equal(new[] { 1f, 0.6f }, h.GetComponentsInChildren<Image>().Select(i => i.color.a));
     }
 
     [Fact]
@@ -449,7 +459,7 @@ public class ComponentTestsB
     [Fact]
     public void GroupAnimate_FadesInAndMovesChildrenToRestThenOut()
     {
-        UIGroupAnimate fade = null, move = null;
+        UIGroupAnimate fade = null, move = null, vert = null;
         UIGroupAnimate Group(string n, UIGroupAnimate.AnimateType t)
         {
             var go = UI(n);
@@ -463,8 +473,12 @@ public class ComponentTestsB
             fade = Group("Fade", UIGroupAnimate.AnimateType.Fade);
             move = Group("Move", UIGroupAnimate.AnimateType.MoveBottomToTop);
             move.easeValuePopIn = 0.5f; move.easeValuePopOut = 0.5f;
+            vert = Group("Vert", UIGroupAnimate.AnimateType.MoveCenterVertical);
+            foreach (RectTransform c in vert.transform) c.sizeDelta = new Vector2(100, 80);
         });
         Host.Frame();
+        // One enter pass: the child at rest y 0 starts a height below, not back above.
+        Assert.True(vert.transform.GetChild(0).localPosition.y < 0);
         var f1 = fade.transform.GetChild(1).GetComponent<Image>();
         var m1 = move.transform.GetChild(1);
         Assert.True(f1.gameObject.activeSelf);
@@ -646,6 +660,7 @@ public class ComponentTestsB
             pv.content = content; pv.cellPrefab = UI("Cell"); pv.cellPrefabFillCount = 3; pv.mPageHandle = dots;
             pv.OnPageChanged = changed.Add;
         });
+        Assert.Equal(0, pv.page); // read before the first page: OnPageChanged(0) still fires
         Host.Frame();
         var scroll = pv.GetComponent<ScrollRect>();
         Assert.Equal(3, content.childCount);
@@ -793,6 +808,16 @@ public class ComponentTestsB
         Host.Wait(2);
         Near(0.2f, slider.value, 0.002f);
         Assert.Equal(2, ends);
+
+        int starts = 0;
+        roll.scrollStartEvent.AddListener(() => starts++);
+        roll.lerpValue = 0.5f;
+        roll.ScrollTo(0.75f);
+        Host.Wait(0.4f);
+        roll.ScrollTo(0.75f); // again during the wait: still one roll
+        Host.Wait(1);
+        Assert.Equal(0.75f, slider.value);
+        Assert.Equal((1, 3), (starts, ends));
     }
 
     [Fact]
@@ -807,7 +832,9 @@ public class ComponentTestsB
             roll = go.AddComponent<UIRollNumber>();
             roll.formatTemplate = "x{{0}}"; roll.showPlusSymbol = true;
         });
+        int starts = 0;
         roll.scrollEndEvent.AddListener(() => ends++);
+        roll.scrollStartEvent.AddListener(() => starts++);
         Assert.Equal("+x0", text.text);
         roll.targetValue = 100;
         Host.Wait(0.1f);
@@ -822,6 +849,10 @@ public class ComponentTestsB
         roll.valueType = UIRollNumber.VALUE_TYPE.TIMER;
         roll.ForceSetValue(3725);
         Assert.Equal("62:05", text.text);
+        roll.ForceSetValue(0);
+        roll.targetValue = 60;
+        Host.Wait(3);
+        Assert.Equal("01:00", text.text); // the roll ends on the target, not just short of it
         roll.valueType = UIRollNumber.VALUE_TYPE.PERCENTAGE;
         roll.runWaitTimer = 0.5f;
         roll.ForceSetValue(0);
@@ -830,6 +861,7 @@ public class ComponentTestsB
         Assert.Equal("0%", text.text);
         Host.Wait(2);
         Assert.Equal("46%", text.text);
+        Assert.Equal(4, starts);
     }
 
     [Fact]
@@ -946,14 +978,17 @@ public class ComponentTestsB
         Assert.Equal(1, done);
         Assert.True(timer.isPause);
         Assert.Equal(1f, timer.getPercentage());
+        timer.StartTimer(0.5f, "Time up");
+        Host.Wait(0.6f);
+        Assert.Equal("Time up", text.text);
         timer.timeType = UITextTimer.TIMER_TYPE.TIMER_MINUTE;
         timer.StartTimer(3725);
         Host.Frame();
         Assert.Equal("01:02", text.text);
         timer.StopTimer(true);
-        Assert.Equal(2, done);
+        Assert.Equal(3, done);
         Host.Wait(1);
-        Assert.Equal(2, done);
+        Assert.Equal(3, done);
     }
 
     [Fact]

@@ -74,6 +74,9 @@ public class LibraryCallTests
         var list = Enumerable.Range(0, 20).ToList();
         MyRandom.Shuffle(list);
         Assert.Equal(Enumerable.Range(0, 20), list.OrderBy(i => i));
+        var pair = new[] { 0, 1 }; // every index can be drawn, so a shuffle may keep the order
+        Assert.InRange(Enumerable.Range(0, 20).Count(_ => { int first = pair[0]; MyRandom.Shuffle(pair); return pair[0] == first; }), 1, 19);
+        Assert.Equal(new[] { "a", "c" }, MyRandom.ListMultWeight(new[] { "a", "b", "c" }, new[] { 5, 0, 0 }, 2));
         Assert.Contains(MyRandom.List(list), list);
         Assert.Equal(10, MyRandom.SplitInt(10, 3).Sum());
         MyRandom.ResetSeed();

@@ -71,6 +71,9 @@ public class LinkSystemTests
         // Across the ring just outside the board.
         Assert.Equal(new[] { V(0, 1), V(2, 1) }, LinkSearch.MatchBlockTwo(Board("a", "b", "a").slotList, V(0, 0), V(2, 0)));
         Assert.Null(LinkSearch.MatchBlockTwo(Board("abb", "bab", "bbb").slotList, V(1, 1), V(0, 0)));
+        // A point just past the board is refused like one before it.
+        Assert.Null(LinkSearch.MatchBlockTwo(Board("a.a", "bbb").slotList, V(2, 0), V(0, 0)));
+        Assert.Null(LinkSearch.MatchBlockTwo(Board("a.a", "bbb").slotList, V(0, 0), V(0, 3)));
     }
 
     [Fact]
@@ -152,6 +155,9 @@ public class LinkSystemTests
         Assert.True(board.CheckMoveCommand());
         Assert.False(board.CheckMoveCommand());
         Assert.Equal("d.e|.c.|ab.", Dump(board));
+        // A leading restart has nothing to jump back to and stops.
+        board.SetupBoardCommand("restart;flip");
+        Assert.False(board.CheckMoveCommand());
 
         board = Board("ab.", ".c.", "d.e");
         board.SetupBoardCommand("random,1");

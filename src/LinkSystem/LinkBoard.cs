@@ -639,7 +639,7 @@ namespace LinkSystem
                     currentCommand = "";
                     break;
                 case "restart":
-                    currentCommand = "";
+                    currentCommand = actionKeyString;
                     currentCommandIndex = 0;
                     commandWaitCount = 0;
 

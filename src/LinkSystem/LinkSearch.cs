@@ -192,12 +192,12 @@ namespace LinkSystem
                 return null;
             }
 
-            if (srcPt.x < 0 || srcPt.x > dataList.Length || srcPt.y < 0 || srcPt.y > dataList[0].Length)
+            if (srcPt.x < 0 || srcPt.x >= dataList.Length || srcPt.y < 0 || srcPt.y >= dataList[0].Length)
             {
                 return null;
             }
 
-            if (destPt.x < 0 || destPt.x > dataList.Length || destPt.y < 0 || destPt.y > dataList[0].Length)
+            if (destPt.x < 0 || destPt.x >= dataList.Length || destPt.y < 0 || destPt.y >= dataList[0].Length)
             {
                 return null;
             }

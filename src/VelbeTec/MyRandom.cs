@@ -121,7 +121,7 @@ namespace VelbeTec
 			T listRandomTemp = default( T );
 			for( int i = 0; i < myList.Count; i++ )
 			{
-				indexRandom = MyRandom.Range( 0, myList.Count - 1 );
+				indexRandom = MyRandom.Range( 0, myList.Count );
 				if( indexRandom != i )
 				{
 					listRandomTemp = myList[i];
@@ -173,7 +173,7 @@ namespace VelbeTec
 			{
 				index = MyRandom.WeightIndex( inWieghts, inList.Count );
 				// Clamping to the last index also catches -1 from WeightIndex.
-				if( index >= inWieghts.Count - 1 )
+				if( index == -1 || index >= inWieghts.Count - 1 )
 				{
 					index = inWieghts.Count - 1;
 				}

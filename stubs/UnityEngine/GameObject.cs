@@ -133,6 +133,10 @@ namespace UnityEngine
             {
                 Runtime.behaviours.Add(b);
             }
+            else if (c is ParticleSystem ps)
+            {
+                Runtime.particles.Add(ps);
+            }
         }
 
         // Swaps the plain Transform for a RectTransform, keeping its place and values.

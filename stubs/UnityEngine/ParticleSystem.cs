@@ -1,4 +1,5 @@
-// Stand-in for UnityEngine (not Unity): ParticleSystem (no particles; Stop reports to the object).
+// Stand-in for UnityEngine (not Unity): ParticleSystem (no particles; plays when its object is
+// activated, a non-looping system stops by itself after its duration, Stop reports to the object).
 namespace UnityEngine
 {
     public sealed class ParticleSystem : Component
@@ -8,6 +9,9 @@ namespace UnityEngine
         [SerializeField]
         private ParticleSystemStopAction m_StopAction;
         private bool m_Playing = true;
+        // Host side: seconds one cycle lasts (5 by default) and seconds played so far.
+        private float m_Duration = 5f;
+        private float m_Time;
 
         // A handle: setting its values changes the system it came from.
         public MainModule main => new MainModule(this);
@@ -18,6 +22,21 @@ namespace UnityEngine
         public void Play()
         {
             m_Playing = true;
+            m_Time = 0;
+        }
+
+        // Host side, each frame: a non-looping system that has played its duration stops.
+        internal void Advance()
+        {
+            if (!m_Playing || !gameObject.activeInHierarchy)
+            {
+                return;
+            }
+            m_Time += Time.deltaTime;
+            if (!m_Loop && m_Time >= m_Duration)
+            {
+                Stop();
+            }
         }
 
         // Host side: emission ends; with stopAction Callback the object gets OnParticleSystemStopped.

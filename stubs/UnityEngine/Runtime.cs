@@ -23,6 +23,7 @@ namespace UnityEngine
 
         internal static readonly List<Transform> roots = new List<Transform>();
         internal static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
+        internal static readonly List<ParticleSystem> particles = new List<ParticleSystem>();
         internal static readonly List<MonoBehaviour> deferred = new List<MonoBehaviour>();
         internal static readonly List<(Object obj, double time)> pendingDestroy = new List<(Object, double)>();
         internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
@@ -195,6 +196,10 @@ namespace UnityEngine
                 if (c is MonoBehaviour b)
                 {
                     Wake(b);
+                }
+                else if (c is ParticleSystem ps)
+                {
+                    ps.Play();
                 }
             }
             foreach (Transform child in go.m_Transform.m_Children.ToArray())
@@ -434,6 +439,11 @@ namespace UnityEngine
                 }
             }
             Broadcast("Update");
+            particles.RemoveAll(p => p.m_Destroyed);
+            foreach (ParticleSystem ps in particles.ToArray())
+            {
+                ps.Advance();
+            }
             RunInvokes();
             RunCoroutines();
             Broadcast("LateUpdate");
@@ -481,6 +491,7 @@ namespace UnityEngine
             }
             roots.Clear();
             behaviours.Clear();
+            particles.Clear();
             deferred.Clear();
             pendingDestroy.Clear();
             coroutines.Clear();

@@ -105,7 +105,7 @@ namespace UnityEngine
         private void LookAtPoint(Vector3 point, Vector3 worldUp)
         {
             Vector3 dir = point - position;
-            if (dir.magnitude > 1e-6f)
+            if (dir.magnitude > 1e-5f)
             {
                 rotation = Quaternion.LookRotation(dir, worldUp);
             }
