@@ -15,7 +15,8 @@ public class UIButtonTween : PresetTween
     void Awake()
     {
         this.button = this.GetComponent<UnityEngine.UI.Button>();
-        // Bound once, in Awake, leaving PresetTween's Start to keep the scale, so every press of the button runs the preset tween.
+        // Bound once, in Awake, so every press of the button runs the preset tween; PresetTween's
+        // own Start still keeps the scale.
         this.button.onClick.AddListener(this.RunTween);
     }
 }
