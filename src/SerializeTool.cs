@@ -8,8 +8,8 @@ public class SerializeTool
     public delegate T ConvertToObjectDelegate<T>(string str);
 
     /// <summary>
-    /// The shape comes from SplitTwice on rows '|' and items ',', as Save2DToString joins them. Without a converter, every cell is
-    /// default(T) and only the shape is kept.
+    /// The shape comes from SplitTwice on rows '|' and items ',', as Save2DToString joins them.
+    /// Without a converter, every cell is default(T) and only the shape is kept.
     /// </summary>
     public static T[][] Load2DFromString<T>(string array2dStr, ConvertToObjectDelegate<T> unityAction = null)
     {

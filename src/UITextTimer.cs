@@ -145,7 +145,8 @@ public class UITextTimer : MonoBehaviour
         if (this.timer <= 0)
         {
             // Pausing before the events run lets a listener call StartTimer and keep the restart.
-            // The label shows the finish text if one was given, else keeps the previous frame's value.
+            // The label shows the finish text if one was given, else keeps the previous frame's
+            // value.
             this.isPause = true;
             if (finishLabelString != "" && this.textLabel != null)
             {

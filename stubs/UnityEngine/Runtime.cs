@@ -417,6 +417,7 @@ namespace UnityEngine
             frameCount++;
             Time.Advance();
             behaviours.RemoveAll(b => b.m_Destroyed);
+            particles.RemoveAll(p => p.m_Destroyed);
             foreach (MonoBehaviour b in behaviours.ToArray())
             {
                 if (!b.m_Started && b.m_Awoken && b.m_EnableSent && !b.m_Destroyed)
@@ -439,7 +440,6 @@ namespace UnityEngine
                 }
             }
             Broadcast("Update");
-            particles.RemoveAll(p => p.m_Destroyed);
             foreach (ParticleSystem ps in particles.ToArray())
             {
                 ps.Advance();

@@ -105,7 +105,8 @@ namespace UnityEngine
         private void LookAtPoint(Vector3 point, Vector3 worldUp)
         {
             Vector3 dir = point - position;
-            if (dir.magnitude > 1e-5f)
+            // Turns only when the gap has a direction: normalized's own zero test, so the two agree.
+            if (dir.normalized.magnitude > 0f)
             {
                 rotation = Quaternion.LookRotation(dir, worldUp);
             }
