@@ -153,7 +153,7 @@ namespace DG.Tweening
             {
                 float f = p * (points.Length - 1);
                 int i = Math.Min((int)f, points.Length - 2);
-                target.localPosition = start + points[i] + (points[i + 1] - points[i]) * (f - i);
+                target.localPosition = start + (points[i] + (points[i + 1] - points[i]) * (f - i));
             });
             return t.SetEase(Ease.Linear);
         }
