@@ -211,7 +211,7 @@ public class AudioManager : SingletonMonoBehaviour<AudioManager>
         }
 
         curAudioBGM.mute = false;
-        curAudioBGM.volume = 0.6f;
+        curAudioBGM.volume = _pauseCacheMusicVolume;
     }
 
     public bool IsPlayingSE()

@@ -89,15 +89,15 @@ public class BoardDrawer : MonoBehaviour
         var chessNumArr = boardArr[1].ToCharArray();
         int tmpRow = 0;
         int tmpCol = 0;
-        // A failed parse leaves 0, which the check below rejects. Sizes pasted here are not
-        // clamped to the 2..10 / 2..16 ranges the buttons use.
+        // A failed parse leaves 0, which the check below rejects, as it does a negative size or one
+        // past the 10 / 16 the buttons reach.
         int.TryParse(rowColArr[0], out tmpRow);
         if (rowColArr.Length > 1)
         {
             int.TryParse(rowColArr[1], out tmpCol);
         }
 
-        if (tmpRow == 0 || tmpCol == 0)
+        if (tmpRow <= 0 || tmpCol <= 0 || tmpRow > 10 || tmpCol > 16)
         {
             blockInfoText.color = Color.red;
             blockInfoText.text = "粘贴的数据不合法，格式应为:2x2:010100100100....";

@@ -194,9 +194,9 @@ public class PathDrawer : MonoBehaviour
 
         if(autoFade)
         {
-            // Auto-fade circles start at zero scale and are never scaled up, so they stay hidden
-            // until they are destroyed.
+            // Auto-fade circles grow from zero scale, as the lines do, then fade out.
             circle.transform.localScale = Vector3.zero;
+            circle.transform.DOScale(Vector3.one, 0.2f).SetEase(Ease.OutExpo);
             circle.GetComponent<Image>().DOFade(0f, 0.5f * speed).SetDelay(1f * speed).OnComplete(() => 
             {
                 Destroy(circle.gameObject);

@@ -9,7 +9,7 @@ public class UIGameDailySigned : MonoBehaviour
     public Text signedInDaysText;
 
     /// <summary>
-    /// The last check-in time is kept as a float, which limits precision for large timestamps.
+    /// The last check-in time is kept as a string of milliseconds, so it keeps its full precision.
     /// </summary>
     private const string PREF_KEY_LAST_SIGNED_TIMESTAMP = "lastSignedTimestamp";
     private const string PREF_KEY_HAS_SIGNED_DAY_COUNT = "hasSignedDayCount";
@@ -115,9 +115,9 @@ public class UIGameDailySigned : MonoBehaviour
     public static bool HasSignedToday()
     {
         // With no save the stored time is 0, which is treated as not on the same day as now.
-        float timestamp = PlayerPrefs.GetFloat(PREF_KEY_LAST_SIGNED_TIMESTAMP, 0f);
+        long timestamp = long.Parse(PlayerPrefs.GetString(PREF_KEY_LAST_SIGNED_TIMESTAMP, "0"));
         long currentTimestamps = TimeUtils.GetCurrentTimestamp();
-        return TimeUtils.IsSameDay((long)timestamp, currentTimestamps);
+        return TimeUtils.IsSameDay(timestamp, currentTimestamps);
     }
 
     public static int GetHasSignedDayCount()
@@ -159,7 +159,7 @@ public class UIGameDailySigned : MonoBehaviour
         }
 
         // The time is saved before the count; RefreshAllUI reads both.
-        PlayerPrefs.SetFloat(PREF_KEY_LAST_SIGNED_TIMESTAMP, (float)TimeUtils.GetCurrentTimestamp());
+        PlayerPrefs.SetString(PREF_KEY_LAST_SIGNED_TIMESTAMP, TimeUtils.GetCurrentTimestamp().ToString());
 
         PlayerPrefs.SetInt(PREF_KEY_HAS_SIGNED_DAY_COUNT, newDayCount);
 

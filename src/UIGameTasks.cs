@@ -68,7 +68,7 @@ public class UIGameTasks : MonoBehaviour
 
         // Reads the config through the working directory, so the same path must exist relative to
         // wherever the app is started.
-        var taskConfig = System.IO.File.OpenText(System.Environment.CurrentDirectory + "/Assets/Config/Task.json").ReadToEnd();
+        var taskConfig = System.IO.File.ReadAllText(System.Environment.CurrentDirectory + "/Assets/Config/Task.json");
         JObject obj = JObject.Parse(taskConfig);
         var list = (JArray)obj["list"];
         foreach (var item in list)
@@ -78,8 +78,8 @@ public class UIGameTasks : MonoBehaviour
             var nextTaskId = (string)itemObj["NextTask"];
             // TaskType and Parameter are read as strings and parsed as doubles, so "2" and "2.0"
             // both give type 2; a value that is not a number throws.
-            var taskType = (int)double.Parse((string)itemObj["TaskType"]);
-            var parameter = double.Parse((string)itemObj["Parameter"]);
+            var taskType = (int)double.Parse((string)itemObj["TaskType"], System.Globalization.CultureInfo.InvariantCulture);
+            var parameter = double.Parse((string)itemObj["Parameter"], System.Globalization.CultureInfo.InvariantCulture);
 
             TaskInfo taskInfo = new TaskInfo(taskID, nextTaskId, parameter, (int)taskType);
             taskInfo.hasGotReward = hasGotRewardTaskIds.Contains(taskID);
@@ -300,7 +300,7 @@ public class UIGameTasks : MonoBehaviour
         //已成功签到
         var signedInCount = (UIGameDailySigned.HasSignedToday() == true) ? 1 : 0;
         var targetCount = (int)currentTaskInfo.param;
-        bool isFinished = UIGameDailySigned.HasSignedToday();
+        bool isFinished = signedInCount >= targetCount;
         var taskDescription = "成功签到" + signedInCount + "次";
 
         var taskObject1 = transform.Find("Content/Task4").gameObject;

@@ -167,6 +167,9 @@ public class GameJobTests : IDisposable
         Assert.All(tiles.GroupBy(t => t.matchId), g => Assert.Equal(0, g.Count() % 2));
         Assert.All(tiles, t => Assert.Equal(t.matchId + "(Clone)", t.iconImage.sprite.name));
         Board.GetSlots().ForEach(Placed);
+        // The grid is centred on the board, whose middle is the screen point (540, 950).
+        var middle = tiles.Aggregate(Vector3.zero, (sum, t) => sum + t.transform.position) * (1f / tiles.Length);
+        Assert.True((middle - new Vector3(540, 950, 0)).magnitude < 0.01f, middle.ToString());
         var bgm = AudioManager.Instance.curAudioBGM;
         Assert.True(bgm.isPlaying);
         Assert.Equal("bgm1", bgm.clip.name);
@@ -458,7 +461,7 @@ public class GameJobTests : IDisposable
     {
         PlayerPrefs.SetFloat("total_play_time_seconds", 359); // the boot tick makes 6 minutes
         PlayerPrefs.SetString("has_got_reward_task_ids", "[\"201\",\"202\",\"401\"]");
-        PlayerPrefs.SetFloat("lastSignedTimestamp", TimeUtils.GetCurrentTimestamp());
+        PlayerPrefs.SetString("lastSignedTimestamp", TimeUtils.GetCurrentTimestamp().ToString());
         Boot();
         GameSave.data.level = 5;
         Click(Home + "ButtonTasks");
@@ -472,6 +475,13 @@ public class GameJobTests : IDisposable
         Assert.Equal(new[] { "btn_reward", "btn_go", "btn_go", "btn_done", "btn_go" }, Read(t => Sprite(t + "Button")));
         Assert.Equal(new[] { "True", "True", "True", "False", "True" }, Read(t => C<Button>(t + "Button").interactable.ToString()));
         Assert.Equal(new[] { "495", "120", "-5", "495", "-5" }, Read(t => C<RectTransform>(t + "ProgressBar/Foreground").sizeDelta.x.ToString()));
+        // A sign-in task with a target of 2 is not done by today's one sign-in.
+        var tasks = C<UIGameTasks>("Canvas/UIGameTasks(Clone)");
+        var signIn = typeof(UIGameTasks).GetField("signInTasksLink", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(tasks);
+        signIn.GetType().GetField("param").SetValue(signIn, 2.0);
+        signIn.GetType().GetField("hasGotReward").SetValue(signIn, false);
+        tasks.RefreshSignInTaskUI();
+        Assert.Equal(("1/2", "去完成"), (Read(t => Txt(t + "ProgressBar/Text"))[3], Read(t => Txt(t + "Button/Text"))[3]));
 
         Click("Canvas/UIGameTasks(Clone)/Content/ButtonClose");
         Host.Wait(0.6f);
@@ -484,7 +494,7 @@ public class GameJobTests : IDisposable
     public void G13_DailyCheckInShowsDaysAndSignsToday()
     {
         PlayerPrefs.SetInt("hasSignedDayCount", 2);
-        PlayerPrefs.SetFloat("lastSignedTimestamp", TimeUtils.GetCurrentTimestamp() - 86400000L);
+        PlayerPrefs.SetString("lastSignedTimestamp", (TimeUtils.GetCurrentTimestamp() - 86400000L).ToString());
         Boot();
         Click(Home + "ButtonDaily");
         Host.Wait(0.6f);

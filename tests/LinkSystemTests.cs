@@ -164,6 +164,14 @@ public class LinkSystemTests
         Assert.True(board.CheckMoveCommand());
         Assert.Contains(Dump(board), new[] { ".ab|..c|ed.", "b.a|c..|.ed", ".c.|d.e|ab.", "d.e|ab.|.c." });
 
+        // vertical turns the last move around: up, then down.
+        board = Board("ab.", ".c.", "d.e");
+        board.SetupBoardCommand("vertical;vertical");
+        board.CheckMoveCommand();
+        Assert.Equal(".ab|..c|.de", Dump(board));
+        board.CheckMoveCommand();
+        Assert.Equal("ab.|c..|de.", Dump(board));
+
         board = Board("ab", "cd", "ef");
         board.SetupBoardCommand("rotate,90");
         Assert.False(board.CheckMoveCommand());

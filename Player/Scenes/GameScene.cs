@@ -54,8 +54,11 @@ public static class GameScene
         var go = Node("Board", canvas, BoardCenter.x, BoardCenter.y, BoardSize.x, BoardSize.y);
         var board = go.AddComponent<BoardManager>();
 
+        // Tiles and path points are placed from the board's lower-left corner; the path's rect stays the screen.
+        var corner = BoardSize / -2;
         // Path lines sit under the tiles, so a drawn hint never covers a tile's tap area.
-        var path = Node("Path", go.transform, 0, 0, 1080, 1920).AddComponent<PathDrawer>();
+        var path = Node("Path", go.transform, corner.x, corner.y, 1080, 1920).AddComponent<PathDrawer>();
+        path.GetComponent<RectTransform>().pivot = new Vector2(0.5f + corner.x / 1080, 0.5f + corner.y / 1920);
         var line = Img("Line", templates, 0, 0, 100, 48, new Color(1, 0.85f, 0.2f, 1), "line");
         line.gameObject.SetActive(false);
         line.rectTransform.pivot = new Vector2(0, 0.5f);
@@ -64,7 +67,7 @@ public static class GameScene
         circle.gameObject.SetActive(false);
         path.circlePrefab = circle.transform;
 
-        board.boardRoot = Node("Tiles", go.transform, 0, 0, 0, 0).transform;
+        board.boardRoot = Node("Tiles", go.transform, corner.x, corner.y, 0, 0).transform;
         board.blockedMask = Img("BlockedMask", go.transform, 0, 0, 1080, 1920, Clear).gameObject;
         board.cellPrefab = Tile(templates).transform;
 

@@ -75,6 +75,10 @@ namespace LinkSystem
         List<string> commandList = new List<string>();
 
         string currentCommand = "wait,3";
+        /// <summary>
+        /// The last of up/down/left/right that ran, which vertical and horizontal turn around.
+        /// </summary>
+        string prevMoveCommand = "";
         int currentCommandIndex = 0;
         /// <summary>
         /// While true, each CheckMoveCommand call runs currentCommand again instead of advancing,
@@ -592,7 +596,7 @@ namespace LinkSystem
 
             if (actionKeyString == "vertical")
             {
-                if (prevCommand == "up")
+                if (prevMoveCommand == "up")
                 {
                     actionKeyString = "down";
                 }
@@ -603,7 +607,7 @@ namespace LinkSystem
             }
             else if (actionKeyString == "horizontal")
             {
-                if (prevCommand == "left")
+                if (prevMoveCommand == "left")
                 {
                     actionKeyString = "right";
                 }
@@ -615,6 +619,11 @@ namespace LinkSystem
             else if (actionKeyString == "random")
             {
                 actionKeyString = MyRandom.List(new[] { "up", "down", "left", "right" });
+            }
+
+            if (actionKeyString == "up" || actionKeyString == "down" || actionKeyString == "left" || actionKeyString == "right")
+            {
+                prevMoveCommand = actionKeyString;
             }
 
             switch (actionKeyString)
@@ -894,7 +903,7 @@ namespace LinkSystem
             var newWidth = boardSize.x;
             var newHeight = boardSize.y;
 
-            boardSize = new Vector2(newWidth, newHeight);
+            this.boardSize = new Vector2(newWidth, newHeight);
 
             // The outer count runs along x and the inner count along y.
             var cellSizeRatioW = newWidth / this.row;

@@ -127,8 +127,8 @@ namespace LinkSystem
 
             if (curChkValid)
             {
-                var isMatch1 = MatchBlock(dataList, srcPt, curChkPt, false);
-                var isMatch2 = isMatch1 ? MatchBlock(dataList, curChkPt, destPt, false) : isMatch1;
+                var isMatch1 = MatchBlock(dataList, srcPt, curChkPt, ignoreBlock);
+                var isMatch2 = isMatch1 ? MatchBlock(dataList, curChkPt, destPt, ignoreBlock) : isMatch1;
 
                 if (isMatch1 && isMatch2)
                 {
