@@ -36,8 +36,8 @@ public class BhvAngleClamp : MonoBehaviour
     }
 
     /// <summary>
-    /// Runs after Update so the clamp applies to the final rotation this frame. ClampData.enable is
-    /// not checked, so every entry is applied.
+    /// Runs after Update so the clamp applies to the final rotation this frame. Entries whose
+    /// enable is false are skipped.
     /// </summary>
     void LateUpdate()
     {
@@ -46,6 +46,7 @@ public class BhvAngleClamp : MonoBehaviour
         for (int i = 0; i < clampData.Length; i++)
         {
             var data = clampData[i];
+            if (!data.enable) continue;
             var axis = data.axis;
             var clampStart = data.clampStart;
             var clampEnd = data.clampEnd;

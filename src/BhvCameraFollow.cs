@@ -15,7 +15,7 @@ public class BhvCameraFollow : MonoBehaviour
     {
         if (followAtStart && followTarget)
         {
-            Follow(followTarget, new Vector3(0, 0, 0));
+            Follow(followTarget, pinOffset);
         }
     }
 

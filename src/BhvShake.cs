@@ -50,23 +50,27 @@ public class BhvShake : MonoBehaviour
     {
         Shake();
     }
-    public void Shake(float time = 0.5f, float intensityScale = 1f)
+    public void Shake(float time = 0f, float intensityScale = 1f)
     {
         //首次发生抖动时，记录初始位置
         if (!isShaking) 
         {
             _originPos = transform.localPosition;
         }
+        // A time of zero or less shakes for shakeTime.
         if (time > 0)
         {
             _timer = time;
+        }
+        else
+        {
+            _timer = shakeTime;
         }
         // intensityScale multiplies the inspector intensity for this shake only.
         _intensity.x = intensity.x * intensityScale;
         _intensity.y = intensity.y * intensityScale;
         _intensity.z = intensity.z * intensityScale;
 
-        _timer = shakeTime;
         isShaking = true;
     }
 

@@ -169,6 +169,10 @@ public class ComponentTestsA
         c.transform.localEulerAngles = new Vector3(0, 90, 340);
         Host.Frame();
         Near(new Vector3(0, 30, 350), c.transform.localEulerAngles, 0.05f);
+        c.clampData[1].enable = false; // a switched-off entry clamps nothing
+        c.transform.localEulerAngles = new Vector3(0, 0, 340);
+        Host.Frame();
+        Near(new Vector3(0, 0, 340), c.transform.localEulerAngles, 0.05f);
     }
 
     [Fact]
@@ -186,8 +190,9 @@ public class ComponentTestsA
         var target = new GameObject("target").transform;
         target.position = new Vector3(10, 0, 0);
         target.eulerAngles = new Vector3(0, 90, 0);
-        var cam = Make<BhvCameraFollow>(f => f.followTarget = target);
+        var cam = Make<BhvCameraFollow>(f => { f.followTarget = target; f.pinOffset = new Vector3(0, 0, -5); });
         Host.Frame();
+        Assert.Equal(new Vector3(0, 0, -5), cam.pinOffset); // followAtStart keeps the inspector offset
 
         // The offset turns with the target's yaw: 5 behind a target facing +x is -5 on x.
         cam.Follow(target, new Vector3(0, 0, -5));
@@ -276,6 +281,10 @@ public class ComponentTestsA
         s.Shake();
         Host.Wait(3.5f);
         Assert.Equal(origin, s.transform.localPosition);
+        s.decayMode = false; s.shakeTime = 0.5f;
+        s.Shake(2); // the given time, not shakeTime
+        Host.Wait(1);
+        Assert.NotEqual(origin, s.transform.localPosition);
     }
 
     [Fact]
@@ -341,6 +350,9 @@ public class ComponentTestsA
         Host.Wait(2);
         Near(Vector3.zero, rig.transform.eulerAngles, 0.05f);
         Assert.InRange(cam.fieldOfView, 59.9f, 60.1f);
+        Input.axes["Mouse ScrollWheel"] = -1; // zoom stops at 0.1, the view never collapses
+        Host.Wait(2);
+        Assert.InRange(cam.fieldOfView, 5.9f, 6.1f);
     }
 
     // ---------- timers, pools, state ----------

@@ -54,13 +54,15 @@ public class LibraryCallTests
         center.On("k", onPlain);
         center.On("k", d => withData += d.CorventToInt(0) + 1);
         center.Emit("k");
-        center.Emit("k", new MessageCenter.EventData());
+        var data = new MessageCenter.EventData();
+        data.SetData(4, null, null, null, null);
+        center.Emit("k", data);
         center.Off("k", onPlain);
         center.Emit("k");
         center.Remove("k");
         center.Emit("k", new MessageCenter.EventData());
         Assert.Equal(1, plain);
-        Assert.Equal(1, withData);
+        Assert.Equal(5, withData);
     }
 #pragma warning restore CS0618
 
@@ -76,6 +78,8 @@ public class LibraryCallTests
         Assert.Equal(Enumerable.Range(0, 20), list.OrderBy(i => i));
         var pair = new[] { 0, 1 }; // every index can be drawn, so a shuffle may keep the order
         Assert.InRange(Enumerable.Range(0, 20).Count(_ => { int first = pair[0]; MyRandom.Shuffle(pair); return pair[0] == first; }), 1, 19);
+        // Uniform: each order of three comes one time in six (a swap with any index gives 4 in 27).
+        Assert.InRange(Enumerable.Range(0, 30000).Count(_ => { var t = new[] { 0, 1, 2 }; MyRandom.Shuffle(t); return t[0] == 0 && t[1] == 1; }), 4700, 5300);
         Assert.Equal(new[] { "a", "c" }, MyRandom.ListMultWeight(new[] { "a", "b", "c" }, new[] { 5, 0, 0 }, 2));
         Assert.Contains(MyRandom.List(list), list);
         Assert.Equal(10, MyRandom.SplitInt(10, 3).Sum());
@@ -148,6 +152,13 @@ public class LibraryCallTests
         Assert.False(timer.OnFinished);
         Assert.True(timer.IsRunning);
         Assert.Equal(0f, timer.progress);
+        var once = new Timer(1f);
+        for (int i = 0; i < 2; i++) // a restarted one-shot timer finishes again
+        {
+            once.StartTimer(0.01f);
+            once.Tick(0.02f);
+            Assert.True(once.OnFinished);
+        }
     }
 
     [Fact]

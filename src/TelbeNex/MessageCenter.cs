@@ -33,7 +33,7 @@ namespace TelbeNex
             private object param3;
             private object param4;
 
-            private void SetData(object p0, object p1, object p2, object p3, object p4)
+            public void SetData(object p0, object p1, object p2, object p3, object p4)
             {
                 param0 = p0;
                 param1 = p1;

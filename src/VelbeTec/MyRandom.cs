@@ -121,7 +121,7 @@ namespace VelbeTec
 			T listRandomTemp = default( T );
 			for( int i = 0; i < myList.Count; i++ )
 			{
-				indexRandom = MyRandom.Range( 0, myList.Count );
+				indexRandom = MyRandom.Range( i, myList.Count );
 				if( indexRandom != i )
 				{
 					listRandomTemp = myList[i];

@@ -60,6 +60,7 @@ namespace VelbeTec
         {
             this.duration = duration;
             this.state = State.Running;
+            this._lastState = State.Running;
             this.elapseTime = 0;
             this.OnFinished = false;
             this.paused = false;
