@@ -9,14 +9,15 @@ public class BhvParticlesCtrl : MonoBehaviour
     {
         particle = GetComponent<ParticleSystem>();
         // Turning looping off and setting stopAction to Callback make the particle system call
-        // OnParticleSystemStopped when emission ends. That returns the object to the nearest
-        // BhvEasyPool above it.
+        // OnParticleSystemStopped when emission ends. With recycle on, that returns the object to
+        // the nearest BhvEasyPool above it.
         ParticleSystem.MainModule m = particle.main;
         m.loop = false;
         m.stopAction = ParticleSystemStopAction.Callback;
     }
     public void OnParticleSystemStopped()
     {
+        if (!recycle) return;
         var pool = GetComponentInParent<BhvEasyPool>();
         if (pool)
         {

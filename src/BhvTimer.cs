@@ -83,6 +83,7 @@ public class BhvTimer : MonoBehaviour
     /// </summary>
     public void DelayStartTimer(float delay, float interval)
     {
+        StopAllCoroutines();
         StartCoroutine(_StartTimer(delay, interval));
     }
 
@@ -135,6 +136,7 @@ public class BhvTimer : MonoBehaviour
     /// </summary>
     public void StopTimer()
     {
+        StopAllCoroutines();
         isRunning = false;
     }
 

@@ -99,6 +99,11 @@ namespace UnityEngine
             return Runtime.StartCoroutine(this, routine);
         }
 
+        public void StopAllCoroutines()
+        {
+            Runtime.StopCoroutines(this);
+        }
+
         public void Invoke(string methodName, float time)
         {
             Runtime.invokes.Add(new Runtime.InvokeEntry { owner = this, method = methodName, time = Time.now + time });
