@@ -178,6 +178,11 @@ public class UIAtlasFrame : MonoBehaviour
         // GetSprites hands back clones named with a "(Clone)" suffix. The suffix is stripped so
         // the name matches what GetSprite looks up.
         this.frameName = spriteArray[rIndex].name.Replace("(Clone)", "");
+        // The clones were only read for their names.
+        foreach (var clone in spriteArray)
+        {
+            Destroy(clone);
+        }
     }
     #endregion
 }

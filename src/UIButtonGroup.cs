@@ -83,6 +83,7 @@ public class UIButtonGroup : MonoBehaviour
         GameObject button = obj;
         //设置索引和名字
         lastSelectIndex = button.transform.GetSiblingIndex();
+        lastSelectName = button.name;
         lastSelectGameobject = button.gameObject;
 
         //索引

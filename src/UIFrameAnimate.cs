@@ -27,7 +27,7 @@ public class UIFrameAnimate : MonoBehaviour
     float timer;
 
     /// <summary>
-    /// Keeps counting across animation changes. UpdateFrame wraps it per animation.
+    /// Keeps counting across changes to a looping animation. UpdateFrame wraps it per animation.
     /// </summary>
     private int curFrameIndex = 0;
 
@@ -145,6 +145,11 @@ public class UIFrameAnimate : MonoBehaviour
             return;
         }
         this.curAniData = aniDataList[index];
+        // A non-looping animation plays from its first frame.
+        if (!this.curAniData.loop)
+        {
+            this.curFrameIndex = 0;
+        }
         // Keeps the name in step with the chosen index.
         this._aniName = this.curAniData.name;
         UpdateFrame();
@@ -156,7 +161,7 @@ public class UIFrameAnimate : MonoBehaviour
     void UpdateFrame()
     {
         // Wrapped in a local copy, so the field keeps counting: with 5 sprites, a counter of 7
-        // shows frame 2.
+        // shows frame 2, or the last frame 4 when the animation does not loop.
         var curFrameIndex = this.curFrameIndex;
         //资源长度为0时返回
         if (curAniData.sprites.Length == 0)
@@ -164,7 +169,7 @@ public class UIFrameAnimate : MonoBehaviour
             return;
         }
         //刷新索引帧
-        curFrameIndex = curFrameIndex % curAniData.sprites.Length;
+        curFrameIndex = curAniData.loop ? curFrameIndex % curAniData.sprites.Length : Mathf.Clamp(curFrameIndex, 0, curAniData.sprites.Length - 1);
 
         Sprite sprite = null;
         if (curFrameIndex < curAniData.sprites.Length)

@@ -47,7 +47,8 @@ public class UIImageFlyTo : MonoBehaviour
     {
         startPosition = transform.position;
         targetPosition = endPos;
-        StartCoroutine(FlyToDelay(sprites.Count, duration, sprites));
+        // An empty list keeps the icons' own sprite.
+        StartCoroutine(FlyToDelay(sprites.Count, duration, sprites.Count > 0 ? sprites : null));
     }
 
     public void Emit(Vector3 startPos, Vector3 endPos, int count = 0, float duration = 0)
@@ -86,6 +87,8 @@ public class UIImageFlyTo : MonoBehaviour
 
     IEnumerator FlyToDelay(int count = 0, float duration = 0, IList<Sprite> sprites = null)
     {
+        // Kept per burst, so a later Emit does not move the icons still to come.
+        Vector3 startPosition = this.startPosition, targetPosition = this.targetPosition;
         // A value of 0 for duration or count falls back to the inspector values.
         if (duration == 0)
         {
@@ -119,9 +122,9 @@ public class UIImageFlyTo : MonoBehaviour
                     }
                     // The burst time is random between 0.1 and 0.5 seconds.
                     float time = 0.3f + Random.Range(-0.2f, 0.2f);
+                    Vector3 originScale = obj.transform.localScale;
                     obj.transform.localScale = Vector3.zero;
                     obj.transform.DOScale(Vector3.one, time).SetEase(Ease.OutBack);
-                    Vector3 originScale = obj.transform.localScale;
 
                     var sequence = DOTween.Sequence()
                     .Append(obj.transform.DOLocalMove(new Vector3(ox, oy, 0), time))

@@ -56,6 +56,8 @@ public class UIInputCounter : MonoBehaviour
         int num = 0;
         int.TryParse(str, out num);
         counter = Mathf.Clamp(num, min, max);
+        // Rewritten even when the clamped value is unchanged, so the typed text does not stay.
+        UpdateCounter();
     }
 
     public void AddCount()

@@ -67,8 +67,7 @@ public class UIPageView : MonoBehaviour, IBeginDragHandler, IEndDragHandler
 	/// </summary>
 	public void InitPage(int page = 0, int pageMax = 0)
 	{
-        // A pageMax of 0 keeps the inspector fill count, but cellCount below still uses pageMax,
-        // so zero gives no page positions.
+        // A pageMax of 0 keeps the inspector fill count.
         if (pageMax != 0)
         {
             cellPrefabFillCount = pageMax;
@@ -228,9 +227,9 @@ public class UIPageView : MonoBehaviour, IBeginDragHandler, IEndDragHandler
         
         float absoluteDistance = Mathf.Abs(dragOffset);
 
-        // Example: 4 pages gives 0.25; with sensitivity 0.15 a drag over 0.0375 but under 0.125
-        // advances one page.
-        float singlePageWidth = 1.0f / posList.Count;
+        // Pages lie 1/(count-1) apart. Example: 5 pages gives 0.25; with sensitivity 0.15 a drag
+        // over 0.0375 but under 0.125 advances one page.
+        float singlePageWidth = 1.0f / (posList.Count - 1);
         int pageOffset = 0;
 
         // Longer drags skip this offset and rely on the nearest-page search alone.

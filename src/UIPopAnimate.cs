@@ -67,6 +67,10 @@ public class UIPopAnimate : MonoBehaviour
     public bool isFadeOutDestroy = true;
 
     System.Action callbackAction;
+    /// <summary>
+    /// Rest position of the content, kept from the first pop so a move exit does not shift it.
+    /// </summary>
+    Vector3? restPos;
     void Awake()
     {
         // A CanvasGroup is ensured, because both the in and out animations fade through its alpha.
@@ -118,6 +122,8 @@ public class UIPopAnimate : MonoBehaviour
         // 324 units.
         float verticalScreenSize = Screen.height * easeValue;
         float horizontalScreenSize = Screen.width * easeValue;
+        restPos = restPos ?? rect.localPosition;
+        rect.localPosition = restPos.Value;
         Vector3 movePos = rect.localPosition;
         switch (animatePopIn)
         {
@@ -146,19 +152,19 @@ public class UIPopAnimate : MonoBehaviour
                 break;
             case ANIMATE_STATE.MOVE_UP:
                 // MOVE_UP starts below the rest position and rises to the saved movePos.
-                rect.localPosition = new Vector3(rect.localPosition.x, rect.localPosition.y - verticalScreenSize, rect.position.z);
+                rect.localPosition = new Vector3(rect.localPosition.x, rect.localPosition.y - verticalScreenSize, rect.localPosition.z);
                 tween = rect.DOLocalMoveY(movePos.y, duration).SetEase(easePopIn);
                 break;
             case ANIMATE_STATE.MOVE_DOWN:
-                rect.localPosition = new Vector3(rect.localPosition.x, rect.localPosition.y + verticalScreenSize, rect.position.z);
+                rect.localPosition = new Vector3(rect.localPosition.x, rect.localPosition.y + verticalScreenSize, rect.localPosition.z);
                 tween = rect.DOLocalMoveY(movePos.y, duration).SetEase(easePopIn);
                 break;
             case ANIMATE_STATE.MOVE_LEFT:
-                rect.localPosition = new Vector3(rect.localPosition.x + horizontalScreenSize, rect.localPosition.y, rect.position.z);
+                rect.localPosition = new Vector3(rect.localPosition.x + horizontalScreenSize, rect.localPosition.y, rect.localPosition.z);
                 tween = rect.DOLocalMoveX(movePos.x, duration).SetEase(easePopIn);
                 break;
             case ANIMATE_STATE.MOVE_RIGHT:
-                rect.localPosition = new Vector3(rect.localPosition.x - horizontalScreenSize, rect.localPosition.y, rect.position.z);
+                rect.localPosition = new Vector3(rect.localPosition.x - horizontalScreenSize, rect.localPosition.y, rect.localPosition.z);
                 tween = rect.DOLocalMoveX(movePos.x, duration).SetEase(easePopIn);
                 break;
             default:
@@ -199,36 +205,37 @@ public class UIPopAnimate : MonoBehaviour
         RectTransform rect = target.GetComponent<RectTransform>();
         float verticalScreenSize = Screen.height * easeValue;
         float horizontalScreenSize = Screen.width * easeValue;
+        restPos = restPos ?? rect.localPosition;
         switch (animatePopOut)
         {
             case ANIMATE_STATE.SCALE:
-                tween = target.transform.DOScale(1 - easeValue, duration);
+                tween = target.transform.DOScale(1 - easeValue, duration).SetEase(easePopOut);
                 break;
             case ANIMATE_STATE.SPREAD:
-                tween = target.transform.DOScale(easeValue * 5 + 1, duration).SetEase(easePopIn);
+                tween = target.transform.DOScale(easeValue * 5 + 1, duration).SetEase(easePopOut);
                 break;
             case ANIMATE_STATE.ROTATE_X:
-                tween = target.transform.DOLocalRotate(new Vector3(360f * (easeValue - 0.5f), 0, 0), duration, RotateMode.FastBeyond360).SetEase(easePopIn);
+                tween = target.transform.DOLocalRotate(new Vector3(360f * (easeValue - 0.5f), 0, 0), duration, RotateMode.FastBeyond360).SetEase(easePopOut);
                 break;
             case ANIMATE_STATE.ROTATE_Y:
-                tween = target.transform.DOLocalRotate(new Vector3(0, 360f * (easeValue - 0.5f), 0), duration, RotateMode.FastBeyond360).SetEase(easePopIn);
+                tween = target.transform.DOLocalRotate(new Vector3(0, 360f * (easeValue - 0.5f), 0), duration, RotateMode.FastBeyond360).SetEase(easePopOut);
                 break;
             case ANIMATE_STATE.ROTATE_Z:
-                tween = target.transform.DOLocalRotate(new Vector3(0, 0, 360f * (easeValue - 0.5f)), duration, RotateMode.FastBeyond360).SetEase(easePopIn);
+                tween = target.transform.DOLocalRotate(new Vector3(0, 0, 360f * (easeValue - 0.5f)), duration, RotateMode.FastBeyond360).SetEase(easePopOut);
                 break;
             case ANIMATE_STATE.MOVE_UP:
                 // Exit slides move from wherever the rect is now, not from the saved rest
                 // position.
-                tween = rect.DOLocalMoveY(rect.localPosition.y + verticalScreenSize, duration).SetEase(easePopIn);
+                tween = rect.DOLocalMoveY(rect.localPosition.y + verticalScreenSize, duration).SetEase(easePopOut);
                 break;
             case ANIMATE_STATE.MOVE_DOWN:
-                tween = rect.DOLocalMoveY(rect.localPosition.y - verticalScreenSize, duration).SetEase(easePopIn);
+                tween = rect.DOLocalMoveY(rect.localPosition.y - verticalScreenSize, duration).SetEase(easePopOut);
                 break;
             case ANIMATE_STATE.MOVE_LEFT:
-                tween = rect.DOLocalMoveX(rect.localPosition.x - horizontalScreenSize, duration).SetEase(easePopIn);
+                tween = rect.DOLocalMoveX(rect.localPosition.x - horizontalScreenSize, duration).SetEase(easePopOut);
                 break;
             case ANIMATE_STATE.MOVE_RIGHT:
-                tween = rect.DOLocalMoveX(rect.localPosition.x + horizontalScreenSize, duration).SetEase(easePopIn);
+                tween = rect.DOLocalMoveX(rect.localPosition.x + horizontalScreenSize, duration).SetEase(easePopOut);
                 break;
             default:
                 tween = target.transform.DOScale(1, duration);

@@ -222,7 +222,7 @@ public class UITextTimer : MonoBehaviour
         // Hours wrap at 24, so 25 hours shows "01".
         float hour = Mathf.Floor((timeMinSecond / 1000 / 60 / 60) % 24);
 
-        string msIntString = (ms < 100 ? "0" : "") + ms;
+        string msIntString = (ms < 10 ? "00" : ms < 100 ? "0" : "") + ms;
         string secIntString = (sec < 10 ? "0" : "") + sec;
         string minIntString = (min < 10 ? "0" : "") + min;
         string hourIntString = (hour < 10 ? "0" : "") + hour;

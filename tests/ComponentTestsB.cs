@@ -372,6 +372,7 @@ public class ComponentTestsB
             {
                 new UIFrameAnimate.AniData { name = "idle", sprites = new[] { s[0], s[1], s[2] }, speed = 0.5f },
                 new UIFrameAnimate.AniData { name = "run", sprites = new[] { s[3], s[4] }, speed = 0.5f },
+                new UIFrameAnimate.AniData { name = "once", sprites = new[] { s[0], s[1], s[2] }, speed = 0.5f, loop = false },
             };
         });
         Assert.Same(s[0], img.sprite);
@@ -385,6 +386,10 @@ public class ComponentTestsB
         Assert.Same(s[4], img.sprite);
         Host.Wait(0.5f);
         Assert.Same(s[3], img.sprite);
+        anim.aniName = "once"; // not looping: from its first frame, then holds the last
+        Assert.Same(s[0], img.sprite);
+        Host.Wait(1.75f);
+        Assert.Same(s[2], img.sprite);
     }
 
     [Fact]
@@ -742,6 +747,10 @@ public class ComponentTestsB
         Assert.Equal(1, called);
         Near(480f, box2.transform.localPosition.y);
         Assert.Equal(0f, slide.canvasGroup.alpha);
+        slide.gameObject.SetActive(true); // reused: pops in at its place again
+        slide.PopStart();
+        Host.Wait(0.6f);
+        Near(0f, box2.transform.localPosition.y);
     }
 
     [Fact]
