@@ -102,8 +102,8 @@ public class UIColorIndex : MonoBehaviour
                 if (forEachChild)
                 {
                     // Includes this object's own Graphic. Inactive children are skipped.
-                    var custom1 = base.GetComponentsInChildren<Graphic>();
-                    foreach (var item in custom1)
+                    var graphics = base.GetComponentsInChildren<Graphic>();
+                    foreach (var item in graphics)
                     {
                         item.color = targetColor;
                     }
@@ -123,8 +123,8 @@ public class UIColorIndex : MonoBehaviour
             case TYPE.Shadow:
                 if (forEachChild)
                 {
-                    var custom1 = base.GetComponentsInChildren<Shadow>();
-                    foreach (var item in custom1)
+                    var shadows = base.GetComponentsInChildren<Shadow>();
+                    foreach (var item in shadows)
                     {
                         item.effectColor = targetColor;
                     }
