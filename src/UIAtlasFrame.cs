@@ -137,7 +137,6 @@ public class UIAtlasFrame : MonoBehaviour
         //从帧图获取尺寸并修改UI尺寸
         if (sprite && this.afterAwake)
         {
-            var rt = GetComponent<Image>().rectTransform;
             // Resizes the rect to the sprite's own pixel size.
             GetComponent<Image>().SetNativeSize();
         }

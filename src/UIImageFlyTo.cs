@@ -126,7 +126,7 @@ public class UIImageFlyTo : MonoBehaviour
                     obj.transform.localScale = Vector3.zero;
                     obj.transform.DOScale(Vector3.one, time).SetEase(Ease.OutBack);
 
-                    var sequence = DOTween.Sequence()
+                    DOTween.Sequence()
                     .Append(obj.transform.DOLocalMove(new Vector3(ox, oy, 0), time))
                     .Append(obj.transform.DOMove(targetPosition, duration).SetDelay(moveDelayTime))
                     .Insert(duration + moveDelayTime + 0.3f, obj.transform.DOScale(Vector3.zero, 0.3f))

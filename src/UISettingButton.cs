@@ -51,8 +51,6 @@ public class UISettingButton : MonoBehaviour
 
     void Start()
     {
-        bool platformActive = mButtonRestore;
-
         // Assigning the current value runs the setter once so the icons match the stored audio
         // state before any click.
         musicState = VelbeTec.SingletonMonoBehaviour<AudioManager>.Instance.canPlayMusic;

@@ -22,7 +22,6 @@ public class UISineColor : SineBase
 
 	public override void Init()
 	{
-        var render = GetComponent<SpriteRenderer>();
         magnitude = 1;
         initialValue = magnitude / 2.0f;
         periodOffset = -period / 2.0f;
