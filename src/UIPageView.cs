@@ -92,7 +92,7 @@ public class UIPageView : MonoBehaviour, IBeginDragHandler, IEndDragHandler
 		for (int i = 0; i < cellCount; i++) {
             // Normalized scroll position of page i. Example: width 400, 5 pages, scrollable 1600,
             // page 2 gives 800/1600 = 0.5.
-            posList.Add((float)rectT.rect.width * i / (float)content_width);
+            posList.Add(rectT.rect.width * i / content_width);
         }
 
         //初始化Toggle
@@ -133,7 +133,7 @@ public class UIPageView : MonoBehaviour, IBeginDragHandler, IEndDragHandler
 		foreach (Transform child in content.transform) {
 			int index = child.GetSiblingIndex ();
 			// Centres each cell in its page slot. Example: width 400, index 2 gives x = 1000.
-			child.localPosition = new Vector3(width * ((float)index + 0.5f), child.localPosition.y, child.localPosition.z);
+			child.localPosition = new Vector3(width * (index + 0.5f), child.localPosition.y, child.localPosition.z);
 		}
 	}
 

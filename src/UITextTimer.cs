@@ -95,9 +95,9 @@ public class UITextTimer : MonoBehaviour
         {
             finishLabelString = finishText;
         }
-        this.targetTimer = (float)timeSecond;
+        this.targetTimer = timeSecond;
         // Counts down from timeSecond to zero, following Time.timeScale.
-        this.timer = (float)targetTimer;
+        this.timer = targetTimer;
         this.isPause = false;
     }
 
