@@ -187,7 +187,6 @@ public class UIFrameAnimate : MonoBehaviour
         // frame never skips sprites.
         if (this.timer >= this.curAniData.speed)
         {
-            timer = 0;
             this.timer = 0;
             this.curFrameIndex += 1;
             //更新图集帧动画

@@ -93,7 +93,7 @@ public class UIGroupFade : MonoBehaviour
         {
             // Fires once, after every phase has ended, and then stops updating.
             isFading = false;
-            onFadeOut?.Invoke();;
+            onFadeOut?.Invoke();
         }
         
         canvasGroup.alpha = alpha;
