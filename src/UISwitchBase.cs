@@ -99,7 +99,7 @@ public abstract class UISwitchBase : MonoBehaviour
                 case MODE.HIDE_COUNT:
                     // HIDE_COUNT is the inverse of DISPLAY_COUNT: index 2 turns off the first two
                     // children and turns on the rest.
-                    isChildActive = i < value ? false : true;
+                    isChildActive = i >= value;
                     break;
                 case MODE.DISPLAY_COUNT:
                     isChildActive = i < value;

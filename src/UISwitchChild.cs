@@ -180,7 +180,7 @@ public class UISwitchChild : MonoBehaviour
                     isChildActive = i == value;
                     break;
                 case MODE.HIDE_COUNT:
-                    isChildActive = i < value ? false : true;
+                    isChildActive = i >= value;
                     break;
                 case MODE.DISPLAY_COUNT:
                     isChildActive = i < value;
