@@ -89,7 +89,7 @@ public abstract class UISwitchBase : MonoBehaviour
 
             // isReverse counts from the last child. With 5 children, DISPLAY_COUNT at index 2
             // turns on children 0 and 1, or 4 and 3 when reversed.
-            var tempChild = parent.GetChild(isReverse ? parent.childCount - 1 - i : i);
+            var child = parent.GetChild(isReverse ? parent.childCount - 1 - i : i);
 
             switch (mode)
             {
@@ -106,7 +106,7 @@ public abstract class UISwitchBase : MonoBehaviour
                     break;
             }//end switch MODE
 
-            UpdateChild(tempChild, isChildActive);
+            UpdateChild(child, isChildActive);
 
         }//endfor childrenEach
 

@@ -108,27 +108,27 @@ public class UISwitchChild : MonoBehaviour
     public GameObject GetCurrentChild()
     {
         //只匹配 0 - 1 和  1 状态
-        int currenChildIndex = 0;
+        int currentChildIndex = 0;
         // DISPLAY_COUNT maps to the last shown child (index - 1), HIDE_COUNT to the first shown
         // one, and SELECT_ONE to the selected one. The sibling index is compared without
         // isReverse.
         switch (mode)
         {
             case MODE.DISPLAY_COUNT:
-                currenChildIndex = this._index - 1;
+                currentChildIndex = this._index - 1;
                 break;
             case MODE.HIDE_COUNT:
-                currenChildIndex = this._index - 0;
+                currentChildIndex = this._index - 0;
                 break;
             case MODE.SELECT_ONE:
-                currenChildIndex = this._index;
+                currentChildIndex = this._index;
                 break;
         }
 
         // Searches this object's own children, not parent.
         foreach (Transform cTransform in this.transform)
         {
-            if (cTransform.GetSiblingIndex() == currenChildIndex)
+            if (cTransform.GetSiblingIndex() == currentChildIndex)
             {
                 return cTransform.gameObject;
             }
@@ -172,7 +172,7 @@ public class UISwitchChild : MonoBehaviour
         {
             bool isChildActive = false;
 
-            var tempChild = parent.GetChild(isReverse ? parent.childCount - 1 - i : i);
+            var child = parent.GetChild(isReverse ? parent.childCount - 1 - i : i);
 
             switch (mode)
             {
@@ -190,24 +190,24 @@ public class UISwitchChild : MonoBehaviour
             switch (action)
             {
                 case ACTION.OBJECT_ACTIVE:
-                    tempChild.gameObject.SetActive(isChildActive);
+                    child.gameObject.SetActive(isChildActive);
                     break;
                 case ACTION.SCALE_ZERO:
                     // SCALE_ZERO keeps children active but collapses them. A shown child is reset
                     // to scale one, overwriting any other scale.
-                    tempChild.transform.localScale = isChildActive ? Vector3.one : Vector3.zero;
+                    child.transform.localScale = isChildActive ? Vector3.one : Vector3.zero;
                     break;
                 case ACTION.FRAME_INDEX:
                     // FRAME_INDEX and COLOR_INDEX write 1 for an active child and 0 otherwise.
                     // Children without the component are skipped.
-                    var frame = tempChild.GetComponent<UIFrameIndex>();
+                    var frame = child.GetComponent<UIFrameIndex>();
                     if (frame)
                     {
                         frame.index = isChildActive ? 1 : 0;
                     }
                     break;
                 case ACTION.COLOR_INDEX:
-                    var colorIndex = tempChild.GetComponent<UIColorIndex>();
+                    var colorIndex = child.GetComponent<UIColorIndex>();
                     if (colorIndex)
                     {
                         colorIndex.index = isChildActive ? 1 : 0;
