@@ -72,9 +72,9 @@ public class UIImageFlyTo : MonoBehaviour
         Emit(targetObject ? targetObject.transform.position : Vector3.zero, count, duration);
     }
 
-    void ReplaceSprite(GameObject obj, IList<Sprite> sprites, int index)
+    void ReplaceSprite(GameObject icon, IList<Sprite> sprites, int index)
     {
-        Image image = obj.GetComponent<Image>();
+        Image image = icon.GetComponent<Image>();
         if (index >= sprites.Count)
         {
             // Sprites wrap around when there are more icons than sprites. For example, icon 5 with
@@ -106,11 +106,11 @@ public class UIImageFlyTo : MonoBehaviour
             case AnimateType.ExplodeMove:
                 for (int i = 0; i < count; i++)
                 {
-                    GameObject obj = bhvEasyPool.Get();
-                    obj.transform.position = startPosition;
+                    GameObject icon = bhvEasyPool.Get();
+                    icon.transform.position = startPosition;
                     if (sprites != null)
                     {
-                        ReplaceSprite(obj, sprites, i);
+                        ReplaceSprite(icon, sprites, i);
                     }
                     float radius = Random.Range(radiusMin, radiusMax);
                     float ox = Mathf.Cos(deltaAngle * i) * radius;
@@ -122,19 +122,19 @@ public class UIImageFlyTo : MonoBehaviour
                     }
                     // The burst time is random between 0.1 and 0.5 seconds.
                     float time = 0.3f + Random.Range(-0.2f, 0.2f);
-                    Vector3 originScale = obj.transform.localScale;
-                    obj.transform.localScale = Vector3.zero;
-                    obj.transform.DOScale(Vector3.one, time).SetEase(Ease.OutBack);
+                    Vector3 originScale = icon.transform.localScale;
+                    icon.transform.localScale = Vector3.zero;
+                    icon.transform.DOScale(Vector3.one, time).SetEase(Ease.OutBack);
 
                     DOTween.Sequence()
-                    .Append(obj.transform.DOLocalMove(new Vector3(ox, oy, 0), time))
-                    .Append(obj.transform.DOMove(targetPosition, duration).SetDelay(moveDelayTime))
-                    .Insert(duration + moveDelayTime + 0.3f, obj.transform.DOScale(Vector3.zero, 0.3f))
-                    .SetId(obj).AppendCallback(() =>
+                    .Append(icon.transform.DOLocalMove(new Vector3(ox, oy, 0), time))
+                    .Append(icon.transform.DOMove(targetPosition, duration).SetDelay(moveDelayTime))
+                    .Insert(duration + moveDelayTime + 0.3f, icon.transform.DOScale(Vector3.zero, 0.3f))
+                    .SetId(icon).AppendCallback(() =>
                      {
-                         DOTween.Kill(obj);
-                         obj.transform.localScale = originScale;
-                         bhvEasyPool.Put(obj);
+                         DOTween.Kill(icon);
+                         icon.transform.localScale = originScale;
+                         bhvEasyPool.Put(icon);
                      });
                 }
 
@@ -145,22 +145,22 @@ public class UIImageFlyTo : MonoBehaviour
                     // The wait comes before each icon, so the first icon also appears after
                     // emitTime.
                     yield return new WaitForSeconds(emitTime);
-                    GameObject obj = bhvEasyPool.Get();
-                    obj.transform.position = startPosition;
+                    GameObject icon = bhvEasyPool.Get();
+                    icon.transform.position = startPosition;
                     if (sprites != null)
                     {
-                        ReplaceSprite(obj, sprites, i);
+                        ReplaceSprite(icon, sprites, i);
                     }
                     float radius = Random.Range(radiusMin, radiusMax);
                     float ox = Mathf.Cos(deltaAngle * i) * radius;
                     float oy = Mathf.Sin(deltaAngle * i) * radius;
 
                     DOTween.Sequence()
-                   .Append(obj.transform.DOLocalMove(new Vector3(ox, oy, 0), 0.3f))
-                   .Append(obj.transform.DOJump(targetPosition, radius, 1, duration).SetDelay(moveDelayTime))
+                   .Append(icon.transform.DOLocalMove(new Vector3(ox, oy, 0), 0.3f))
+                   .Append(icon.transform.DOJump(targetPosition, radius, 1, duration).SetDelay(moveDelayTime))
                    .AppendCallback(() =>
                     {
-                        bhvEasyPool.Put(obj);
+                        bhvEasyPool.Put(icon);
                     });
 
                 }
@@ -169,19 +169,19 @@ public class UIImageFlyTo : MonoBehaviour
                 for (int i = 0; i < count; i++)
                 {
                     yield return new WaitForSeconds(emitTime);
-                    GameObject obj = bhvEasyPool.Get();
-                    obj.transform.position = startPosition;
+                    GameObject icon = bhvEasyPool.Get();
+                    icon.transform.position = startPosition;
                     Debug.Log(startPosition);
                     if (sprites != null)
                     {
-                        ReplaceSprite(obj, sprites, i);
+                        ReplaceSprite(icon, sprites, i);
                     }
                     float radius = Random.Range(radiusMin, radiusMax);
                     DOTween.Sequence()
-                    .Append(obj.transform.DOJump(targetPosition, radius, 1, duration).SetDelay(moveDelayTime))
+                    .Append(icon.transform.DOJump(targetPosition, radius, 1, duration).SetDelay(moveDelayTime))
                     .AppendCallback(() =>
                      {
-                         bhvEasyPool.Put(obj);
+                         bhvEasyPool.Put(icon);
                      });
                 }
                 break;
