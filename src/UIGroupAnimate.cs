@@ -159,12 +159,12 @@ public class UIGroupAnimate : MonoBehaviour
                 {
                     child.gameObject.SetActive(true);
                     CacheState data = GetCacheData(child);
-                    bool isLeft = child.transform.position.y < transform.position.y;
+                    bool isBelow = child.transform.position.y < transform.position.y;
                     Vector2 childSize = child.GetComponent<RectTransform>().sizeDelta;
                     Vector3 ori = data.localPosition;
                     // The sign is flipped compared with the horizontal case: children below centre
                     // start higher by height times power.
-                    Vector3 targetPos = ori + new Vector3(0, isLeft ? childSize.y : -childSize.y) * power;
+                    Vector3 targetPos = ori + new Vector3(0, isBelow ? childSize.y : -childSize.y) * power;
                     child.transform.localPosition = targetPos;
                     child.transform.DOLocalMove(ori, speed).SetDelay(offsetDelayTime * index + delay).SetEase(ease);
                     index++;
@@ -222,18 +222,18 @@ public class UIGroupAnimate : MonoBehaviour
             case AnimateType.Fade:
                 foreach (Transform child in transform)
                 {
-                    Image child_image = child.GetComponent<Image>();
-                    if (child_image)
+                    Image image = child.GetComponent<Image>();
+                    if (image)
                     {
-                        child_image.DOFade(0, speed).SetDelay(offsetDelayTime * index + delay).SetEase(ease);
+                        image.DOFade(0, speed).SetDelay(offsetDelayTime * index + delay).SetEase(ease);
                         index--;
                     }
                     else
                     {
-                        Text child_text = child.GetComponent<Text>();
-                        if (child_text)
+                        Text text = child.GetComponent<Text>();
+                        if (text)
                         {
-                            child_text.DOFade(0, speed).SetDelay(offsetDelayTime * index + delay).SetEase(ease);
+                            text.DOFade(0, speed).SetDelay(offsetDelayTime * index + delay).SetEase(ease);
                             index--;
                         }
                     }
@@ -246,8 +246,8 @@ public class UIGroupAnimate : MonoBehaviour
                     Vector2 childSize = child.GetComponent<RectTransform>().sizeDelta;
                     // Exit moves are relative to the current position rather than the cached rest
                     // pose.
-                    Vector3 ori = new Vector3(isLeft ? -childSize.x : childSize.x, 0) * power;
-                    Vector3 targetPos = child.transform.localPosition + ori;
+                    Vector3 offset = new Vector3(isLeft ? -childSize.x : childSize.x, 0) * power;
+                    Vector3 targetPos = child.transform.localPosition + offset;
                     child.transform.DOLocalMove(targetPos, speed).SetDelay(offsetDelayTime * index + delay).SetEase(ease);
                     index--;
                 }
@@ -255,10 +255,10 @@ public class UIGroupAnimate : MonoBehaviour
             case AnimateType.MoveCenterVertical:
                 foreach (Component child in transform)
                 {
-                    bool isLeft = child.transform.position.y < transform.position.y;
+                    bool isBelow = child.transform.position.y < transform.position.y;
                     Vector2 childSize = child.GetComponent<RectTransform>().sizeDelta;
-                    Vector3 ori = new Vector3(0, isLeft ? childSize.y : -childSize.y) * power;
-                    Vector3 targetPos = child.transform.localPosition - ori;
+                    Vector3 offset = new Vector3(0, isBelow ? childSize.y : -childSize.y) * power;
+                    Vector3 targetPos = child.transform.localPosition - offset;
                     child.transform.DOLocalMove(targetPos, speed).SetDelay(offsetDelayTime * index + delay).SetEase(ease);
                     index--;
                 }
