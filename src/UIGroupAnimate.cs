@@ -147,8 +147,8 @@ public class UIGroupAnimate : MonoBehaviour
                     bool isLeft = child.transform.position.x < transform.position.x;
                     Vector2 childSize = child.GetComponent<RectTransform>().sizeDelta;
                     Vector3 ori = data.localPosition;
-                    Vector3 targetPos = ori + new Vector3(isLeft ? -childSize.x : childSize.x, 0) * power;
-                    child.transform.localPosition = targetPos;
+                    Vector3 startPos = ori + new Vector3(isLeft ? -childSize.x : childSize.x, 0) * power;
+                    child.transform.localPosition = startPos;
                     child.transform.DOLocalMove(ori, speed).SetDelay(offsetDelayTime * index + delay).SetEase(ease);
                     index++;
                 }
@@ -164,8 +164,8 @@ public class UIGroupAnimate : MonoBehaviour
                     Vector3 ori = data.localPosition;
                     // The sign is flipped compared with the horizontal case: children below centre
                     // start higher by height times power.
-                    Vector3 targetPos = ori + new Vector3(0, isBelow ? childSize.y : -childSize.y) * power;
-                    child.transform.localPosition = targetPos;
+                    Vector3 startPos = ori + new Vector3(0, isBelow ? childSize.y : -childSize.y) * power;
+                    child.transform.localPosition = startPos;
                     child.transform.DOLocalMove(ori, speed).SetDelay(offsetDelayTime * index + delay).SetEase(ease);
                     index++;
                 }
@@ -178,8 +178,8 @@ public class UIGroupAnimate : MonoBehaviour
                     Vector3 ori = GetCacheData(child).localScale;
                     // The start scale is uniform 1 - clamp(power, 0, 1), not relative to the
                     // cached scale. For example, power 1 gives 0 and power 0.3 gives 0.7.
-                    float target = 1 - Mathf.Clamp(power, 0, 1);
-                    child.transform.localScale = Vector3.one * target;
+                    float startScale = 1 - Mathf.Clamp(power, 0, 1);
+                    child.transform.localScale = Vector3.one * startScale;
                     child.transform.DOScale(ori, speed).SetDelay(offsetDelayTime * index + delay).SetEase(ease);
                     index++;
                 }
@@ -200,8 +200,8 @@ public class UIGroupAnimate : MonoBehaviour
                     Vector3 ori = GetCacheData(child).localPosition;
                     // Starts 400 local units times power below the rest position. For example,
                     // power 0.5 gives 200.
-                    Vector3 targetPos = ori + new Vector3(0, -400) * power;
-                    child.transform.localPosition = targetPos;
+                    Vector3 startPos = ori + new Vector3(0, -400) * power;
+                    child.transform.localPosition = startPos;
                     child.transform.DOLocalMove(ori, speed).SetDelay(offsetDelayTime * index + delay).SetEase(ease);
                     group.DOFade(1, speed).SetDelay(offsetDelayTime * index + delay).SetEase(ease);
                     index++;
