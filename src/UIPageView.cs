@@ -33,7 +33,7 @@ public class UIPageView : MonoBehaviour, IBeginDragHandler, IEndDragHandler
 
     private List<float> posList = new List<float>();
 
-    private ScrollRect rect;//滚动信息
+    private ScrollRect scrollRect;//滚动信息
     private float targethorizontal = 0;
     private bool isDrag = false;
     private int currentPageIndex = -1;
@@ -75,7 +75,7 @@ public class UIPageView : MonoBehaviour, IBeginDragHandler, IEndDragHandler
 		FillCell ();
 
 		//获取组件
-		rect = transform.GetComponent<ScrollRect>();
+		scrollRect = transform.GetComponent<ScrollRect>();
 		RectTransform rectT = GetComponent<RectTransform>();
         int cellCount = cellPrefabFillCount;
         float contentWidth = cellCount * rectT.rect.width;
@@ -83,16 +83,16 @@ public class UIPageView : MonoBehaviour, IBeginDragHandler, IEndDragHandler
 
         // Scrollable width is content minus viewport; 0.1 avoids dividing by zero when there is
         // only one page.
-        float content_width = content.rect.width - rectT.rect.width;
-        if (content_width == 0){
-            content_width = 0.1f;
+        float scrollWidth = content.rect.width - rectT.rect.width;
+        if (scrollWidth == 0){
+            scrollWidth = 0.1f;
         }
             
         posList.Clear();
 		for (int i = 0; i < cellCount; i++) {
             // Normalized scroll position of page i. Example: width 400, 5 pages, scrollable 1600,
             // page 2 gives 800/1600 = 0.5.
-            posList.Add(rectT.rect.width * i / content_width);
+            posList.Add(rectT.rect.width * i / scrollWidth);
         }
 
         //初始化Toggle
@@ -147,7 +147,7 @@ public class UIPageView : MonoBehaviour, IBeginDragHandler, IEndDragHandler
             // (0.25 s at 4).
             float t = startTime * smooting;
 
-            rect.horizontalNormalizedPosition = Mathf.Lerp(rect.horizontalNormalizedPosition, targethorizontal, t);
+            scrollRect.horizontalNormalizedPosition = Mathf.Lerp(scrollRect.horizontalNormalizedPosition, targethorizontal, t);
             if (t >= 1)
                 stopMove = true;
         }
@@ -176,7 +176,7 @@ public class UIPageView : MonoBehaviour, IBeginDragHandler, IEndDragHandler
         {
             if (noEffect)
             {
-                rect.horizontalNormalizedPosition = posList[index];
+                scrollRect.horizontalNormalizedPosition = posList[index];
             }
             else
             {
@@ -209,7 +209,7 @@ public class UIPageView : MonoBehaviour, IBeginDragHandler, IEndDragHandler
             return;
         }
         isDrag = true;
-        startDragHorizontal = rect.horizontalNormalizedPosition;
+        startDragHorizontal = scrollRect.horizontalNormalizedPosition;
     }
 
     //拖拽结束
@@ -219,11 +219,11 @@ public class UIPageView : MonoBehaviour, IBeginDragHandler, IEndDragHandler
         {
             return;
         }
-        float posX = rect.horizontalNormalizedPosition;
+        float posX = scrollRect.horizontalNormalizedPosition;
         // Clamped for the nearest-page search only; dragOffset below uses the unclamped value.
         posX = Mathf.Clamp(posX, 0f, 1f);
 
-        float dragOffset = rect.horizontalNormalizedPosition - startDragHorizontal;
+        float dragOffset = scrollRect.horizontalNormalizedPosition - startDragHorizontal;
         
         float absoluteDistance = Mathf.Abs(dragOffset);
 
@@ -242,11 +242,11 @@ public class UIPageView : MonoBehaviour, IBeginDragHandler, IEndDragHandler
         float offset = Mathf.Abs(posList[index] - posX);
         for (int i = 1; i < posList.Count; i++)
         {
-            float temp = Mathf.Abs(posList[i] - posX);
-            if (temp < offset)
+            float distance = Mathf.Abs(posList[i] - posX);
+            if (distance < offset)
             {
                 index = i;
-                offset = temp;
+                offset = distance;
             }
         }
 
