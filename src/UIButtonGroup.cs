@@ -78,9 +78,8 @@ public class UIButtonGroup : MonoBehaviour
     /// <summary>
     /// Exactly one of the two events fires, chosen by mode.
     /// </summary>
-    public void OnButtonClick(GameObject obj)
+    public void OnButtonClick(GameObject button)
     {
-        GameObject button = obj;
         //设置索引和名字
         lastSelectIndex = button.transform.GetSiblingIndex();
         lastSelectName = button.name;
