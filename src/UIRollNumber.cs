@@ -292,14 +292,13 @@ public class UIRollNumber : MonoBehaviour
 
     void Update()
     {
-        float deltaTimeMorden = Time.deltaTime;
         if (!isScrolling)
         {
             return;
         }
         // Same 60 fps scaling as the lerp factor. Time.deltaTime follows Time.timeScale, so a
         // paused timescale freezes the roll.
-        float deltaTime = deltaTimeMorden * 60;
+        float deltaTime = Time.deltaTime * 60;
 
         this.value = Mathf.Lerp(this.value, _targetValue, lerpValue * deltaTime);
 
