@@ -29,21 +29,21 @@ public class UISliderPin : MonoBehaviour
             case Slider.Direction.LeftToRight:
                 // Adds half of the fill's local width to its world pivot. This lands on the fill's
                 // leading edge only when the pivot is centred and the lossy scale is 1.
-                float posX1 = slider.fillRect.position.x + slider.fillRect.rect.width / 2;
-                this.transform.position = new Vector3(posX1, this.transform.position.y, this.transform.position.z);
+                float rightX = slider.fillRect.position.x + slider.fillRect.rect.width / 2;
+                this.transform.position = new Vector3(rightX, this.transform.position.y, this.transform.position.z);
                 break;
             case Slider.Direction.RightToLeft:
-                float posX2 = slider.fillRect.position.x - slider.fillRect.rect.width / 2;
-                this.transform.position = new Vector3(posX2, this.transform.position.y, this.transform.position.z);
+                float leftX = slider.fillRect.position.x - slider.fillRect.rect.width / 2;
+                this.transform.position = new Vector3(leftX, this.transform.position.y, this.transform.position.z);
                 break;
             case Slider.Direction.BottomToTop:
                 // Vertical directions use the fill's height in the same way.
-                float posY2 = slider.fillRect.position.y + slider.fillRect.rect.height / 2;
-                this.transform.position = new Vector3(this.transform.position.x, posY2, this.transform.position.z);
+                float topY = slider.fillRect.position.y + slider.fillRect.rect.height / 2;
+                this.transform.position = new Vector3(this.transform.position.x, topY, this.transform.position.z);
                 break;
             case Slider.Direction.TopToBottom:
-                float posY1 = slider.fillRect.position.y - slider.fillRect.rect.height / 2;
-                this.transform.position = new Vector3(this.transform.position.x, posY1, this.transform.position.z);
+                float bottomY = slider.fillRect.position.y - slider.fillRect.rect.height / 2;
+                this.transform.position = new Vector3(this.transform.position.x, bottomY, this.transform.position.z);
                 break;
         }//endswitch
 
