@@ -9,14 +9,14 @@ public class UIPageHandle : UIBaseTab
     {
         // Positive when more indicator children are needed than exist; zero or negative means
         // surplus children get hidden instead.
-        var val = pageMax - transform.childCount;
+        var missingCount = pageMax - transform.childCount;
         foreach (Transform child in transform){
             child.gameObject.SetActive(true);
         }
         // Clones copy the first child, so at least one indicator child must exist.
         var first = transform.GetChild (0);
-        if (val > 0) {
-            for (int i = 0; i < val; i++) {
+        if (missingCount > 0) {
+            for (int i = 0; i < missingCount; i++) {
                 Transform trans = GameObject.Instantiate (first);
                 trans.SetParent (this.transform);
                 trans.transform.localScale = Vector3.one;
