@@ -167,16 +167,16 @@ public class UIAtlasFrame : MonoBehaviour
 
     public void SetRandomFrameName()
     {
-        var rIndex = UnityEngine.Random.Range(0, atlas.spriteCount);
+        var randomIndex = UnityEngine.Random.Range(0, atlas.spriteCount);
         var spriteArray = new Sprite[atlas.spriteCount];
         atlas.GetSprites(spriteArray);
-        if (rIndex >= atlas.spriteCount)
+        if (randomIndex >= atlas.spriteCount)
         {
-            rIndex = atlas.spriteCount - 1;
+            randomIndex = atlas.spriteCount - 1;
         }
         // GetSprites hands back clones named with a "(Clone)" suffix. The suffix is stripped so
         // the name matches what GetSprite looks up.
-        this.frameName = spriteArray[rIndex].name.Replace("(Clone)", "");
+        this.frameName = spriteArray[randomIndex].name.Replace("(Clone)", "");
         // The clones were only read for their names.
         foreach (var clone in spriteArray)
         {

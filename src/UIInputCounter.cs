@@ -53,9 +53,9 @@ public class UIInputCounter : MonoBehaviour
     public void OnEditCounter(string str)
     {
         // Text that is not a number becomes 0 and is then clamped into [min, max].
-        int num = 0;
-        int.TryParse(str, out num);
-        counter = Mathf.Clamp(num, min, max);
+        int number = 0;
+        int.TryParse(str, out number);
+        counter = Mathf.Clamp(number, min, max);
         // Rewritten even when the clamped value is unchanged, so the typed text does not stay.
         UpdateCounter();
     }
