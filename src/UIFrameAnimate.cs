@@ -162,19 +162,19 @@ public class UIFrameAnimate : MonoBehaviour
     {
         // Wrapped in a local copy, so the field keeps counting: with 5 sprites, a counter of 7
         // shows frame 2, or the last frame 4 when the animation does not loop.
-        var curFrameIndex = this.curFrameIndex;
+        var frameIndex = this.curFrameIndex;
         //资源长度为0时返回
         if (curAniData.sprites.Length == 0)
         {
             return;
         }
         //刷新索引帧
-        curFrameIndex = curAniData.loop ? curFrameIndex % curAniData.sprites.Length : Mathf.Clamp(curFrameIndex, 0, curAniData.sprites.Length - 1);
+        frameIndex = curAniData.loop ? frameIndex % curAniData.sprites.Length : Mathf.Clamp(frameIndex, 0, curAniData.sprites.Length - 1);
 
         Sprite sprite = null;
-        if (curFrameIndex < curAniData.sprites.Length)
+        if (frameIndex < curAniData.sprites.Length)
         {
-            sprite = curAniData.sprites[curFrameIndex];
+            sprite = curAniData.sprites[frameIndex];
         }
         //加载帧动画到Image
         GetComponent<UnityEngine.UI.Image>().sprite = sprite;
