@@ -211,16 +211,16 @@ public class UITextTimer : MonoBehaviour
     /// <returns></returns>
     static string ParseTimeStamp(float timeStamp, string timerUnit = "sec")
     {
-        float timeMinSecond = timeStamp * 1000; //转成毫秒
+        float milliseconds = timeStamp * 1000; //转成毫秒
         string result = "";
 
         // 3725.5 seconds splits into hour 1, minute 2, second 5 and 500 ms, so "ms" prints
         // "01:02:05:500".
-        float ms = Mathf.Floor(timeMinSecond % 1000);
-        float sec = Mathf.Floor((timeMinSecond / 1000) % 60);
-        float min = Mathf.Floor((timeMinSecond / 1000 / 60) % 60);
+        float ms = Mathf.Floor(milliseconds % 1000);
+        float sec = Mathf.Floor((milliseconds / 1000) % 60);
+        float min = Mathf.Floor((milliseconds / 1000 / 60) % 60);
         // Hours wrap at 24, so 25 hours shows "01".
-        float hour = Mathf.Floor((timeMinSecond / 1000 / 60 / 60) % 24);
+        float hour = Mathf.Floor((milliseconds / 1000 / 60 / 60) % 24);
 
         string msIntString = (ms < 10 ? "00" : ms < 100 ? "0" : "") + ms;
         string secIntString = (sec < 10 ? "0" : "") + sec;
