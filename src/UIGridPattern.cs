@@ -61,23 +61,23 @@ public class UIGridPattern : MonoBehaviour
 
     /// <summary>
     /// Returns cell centres in grid units, centred on the origin, with rows running downward. An
-    /// empty pattern yields no rows, so arrayTmp[0] throws.
+    /// empty pattern yields no rows, so grid[0] throws.
     /// </summary>
     public static Vector2[] GetArrayPos(string pattern, int angle = 0)
     {
         List<Vector2> posList = new List<Vector2>();
 
-        int[][] arrayTmp = GetArrayData(pattern, angle);
-        int rowCount = arrayTmp.Length;
-        int columnCount = arrayTmp[0].Length;
+        int[][] grid = GetArrayData(pattern, angle);
+        int rowCount = grid.Length;
+        int columnCount = grid[0].Length;
         // Centring offset. For "111,000,111" (3x3) it is (1,-1), so cell (0,0) maps to (-1,1) and
         // the middle cell maps to (0,0).
         Vector2 v2Offset = new Vector2(columnCount / 2f - 0.5f, -(rowCount / 2f - 0.5f));
-        for (int i = 0; i < arrayTmp.Length; i++)
+        for (int i = 0; i < grid.Length; i++)
         {
-            for (int j = 0; j < arrayTmp[i].Length; j++)
+            for (int j = 0; j < grid[i].Length; j++)
             {
-                if (arrayTmp[i][j] > 0)
+                if (grid[i][j] > 0)
                 {
                     Vector2 v2 = new Vector2(j, -i) - v2Offset;
                     posList.Add(v2);
@@ -90,12 +90,12 @@ public class UIGridPattern : MonoBehaviour
 
     public static int[][] GetArrayData(string pattern, int angle = 0)
     {
-        int[][] arrayTmp = ConvertToIntArray2D(pattern);
-        if (angle != 0 && arrayTmp != null)
+        int[][] grid = ConvertToIntArray2D(pattern);
+        if (angle != 0 && grid != null)
         {
-            arrayTmp = ArrayTool.Rotate2D(arrayTmp, angle);
+            grid = ArrayTool.Rotate2D(grid, angle);
         }
-        return arrayTmp;
+        return grid;
     }
 
     /// <summary>
