@@ -14,25 +14,25 @@ public class UIGoldBar : MonoBehaviour
     public Type type;
     public UIRollNumber rollNumber;
 
-    int value = 0;
-    float valueF = 0;
+    int shownGold = 0;
+    float shownMoney = 0;
     void Update()
     {
         if (type == Type.Gold)
         {
-            if (value != GameSave.data.gold)
+            if (shownGold != GameSave.data.gold)
             {
-                value = GameSave.data.gold;
-                rollNumber.targetValue = value;
+                shownGold = GameSave.data.gold;
+                rollNumber.targetValue = shownGold;
             }
         }
         else if (type == Type.Money)
         {
             // Exact float comparison; any change in money, however small, starts a new roll.
-            if (valueF != GameSave.data.money)
+            if (shownMoney != GameSave.data.money)
             {
-                valueF = GameSave.data.money;
-                rollNumber.targetValue = valueF;
+                shownMoney = GameSave.data.money;
+                rollNumber.targetValue = shownMoney;
             }
         }
     }
