@@ -54,17 +54,17 @@ namespace Solrotix.DragRaycast
             // each frame the icon stays over it. It needs a camera tagged MainCamera.
             if (isDragging)
             {
-                Ray r = Camera.main.ScreenPointToRay(mIcon.transform.position);
+                Ray ray = Camera.main.ScreenPointToRay(mIcon.transform.position);
                 RaycastHit hit = _lastRaycastHit;
-                if (Physics.Raycast(r, out hit))
+                if (Physics.Raycast(ray, out hit))
                 {
-                    Debug.DrawLine(r.origin, hit.point, Color.red);
+                    Debug.DrawLine(ray.origin, hit.point, Color.red);
                     OnRaycastHit(hit);
                 }
                 else
                 {
                     OnRaycastHitCancel();
-                    Debug.DrawRay(r.origin, r.direction, Color.green);
+                    Debug.DrawRay(ray.origin, ray.direction, Color.green);
                 }
             }
         }
@@ -75,11 +75,11 @@ namespace Solrotix.DragRaycast
             // Position comes from the end event so the final ray uses the release point, not the
             // last drag frame.
             mIcon.transform.position = eventData.position + offset;
-            Ray r = Camera.main.ScreenPointToRay(mIcon.transform.position);
+            Ray ray = Camera.main.ScreenPointToRay(mIcon.transform.position);
             RaycastHit hit = _lastRaycastHit;
-            if (Physics.Raycast(r, out hit))
+            if (Physics.Raycast(ray, out hit))
             {
-                Debug.DrawLine(r.origin, hit.point, Color.red,0.3f);
+                Debug.DrawLine(ray.origin, hit.point, Color.red,0.3f);
                 OnRaycastHit(hit);
             }
             else
