@@ -24,7 +24,7 @@ public class UISettingButton : MonoBehaviour
                 var frameIndex = mToggleMusic.GetComponentInChildren<UIFrameIndex>();
                 // Frame 0 shows the off state and frame 1 the on state; the button needs a
                 // UIFrameIndex child or this throws.
-                frameIndex.index = !value ? 0 : 1;
+                frameIndex.index = value ? 1 : 0;
             }
         }
     }
@@ -42,7 +42,7 @@ public class UISettingButton : MonoBehaviour
             if (mToggleSound)
             {
                 var frameIndex = mToggleSound.GetComponentInChildren<UIFrameIndex>();
-                frameIndex.index = !value ? 0 : 1;
+                frameIndex.index = value ? 1 : 0;
             }
 
         }
