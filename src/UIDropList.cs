@@ -82,7 +82,7 @@ public class UIDropList : MonoBehaviour
         // Raised with the state before toggling, so false means the list is about to open.
         onChangeDisplay?.Invoke(isShow);
         //从小变大
-        if (isShow == false)
+        if (!isShow)
         {
             isMoving = true;
             // Only the height is tweened. isShow flips when the 0.4 second tween completes.

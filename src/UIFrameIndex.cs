@@ -82,7 +82,7 @@ public class UIFrameIndex : MonoBehaviour
         {
             img.sprite = this.sprites[value];
             //根据下标修改图片大小
-            if (lockedSize == false)
+            if (!lockedSize)
             {
                 // Resizes the rect to the sprite's pixel size unless lockedSize is set.
                 img.SetNativeSize();
