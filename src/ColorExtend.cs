@@ -6,11 +6,11 @@ public static class ColorExtend {
     /// Produces RRGGBBAA in uppercase; for example pure red at full alpha gives FF0000FF.
     /// </summary>
     public static string ToHex(this Color color) {
-        int num = Mathf.RoundToInt(color.r * 255f);
-        int num2 = Mathf.RoundToInt(color.g * 255f);
-        int num3 = Mathf.RoundToInt(color.b * 255f);
-        int num4 = Mathf.RoundToInt(color.a * 255f);
-        return $"{num:X2}{num2:X2}{num3:X2}{num4:X2}";
+        int r = Mathf.RoundToInt(color.r * 255f);
+        int g = Mathf.RoundToInt(color.g * 255f);
+        int b = Mathf.RoundToInt(color.b * 255f);
+        int a = Mathf.RoundToInt(color.a * 255f);
+        return $"{r:X2}{g:X2}{b:X2}{a:X2}";
     }
 
     /// <summary>
@@ -26,14 +26,14 @@ public static class ColorExtend {
         }
 
         // Characters past the eighth are ignored; non-hex text throws a FormatException.
-        byte b = byte.Parse(hex.Substring(0, 2), NumberStyles.HexNumber);
-        byte b2 = byte.Parse(hex.Substring(2, 2), NumberStyles.HexNumber);
-        byte b3 = byte.Parse(hex.Substring(4, 2), NumberStyles.HexNumber);
-        byte b4 = byte.Parse(hex.Substring(6, 2), NumberStyles.HexNumber);
-        float r = (float)(int)b / 255f;
-        float g = (float)(int)b2 / 255f;
-        float b5 = (float)(int)b3 / 255f;
-        float a = (float)(int)b4 / 255f;
-        return new Color(r, g, b5, a);
+        byte red = byte.Parse(hex.Substring(0, 2), NumberStyles.HexNumber);
+        byte green = byte.Parse(hex.Substring(2, 2), NumberStyles.HexNumber);
+        byte blue = byte.Parse(hex.Substring(4, 2), NumberStyles.HexNumber);
+        byte alpha = byte.Parse(hex.Substring(6, 2), NumberStyles.HexNumber);
+        float r = red / 255f;
+        float g = green / 255f;
+        float b = blue / 255f;
+        float a = alpha / 255f;
+        return new Color(r, g, b, a);
     }
 }
