@@ -39,7 +39,7 @@ public class BhvCircleLayout : MonoBehaviour
         if (mode == ModeEnum.AverageFill)
         {
             // AverageFill spreads the children evenly, e.g. 4 children sit 90 degrees apart.
-            spacing = ONE_CIRCLE / (float)transform.childCount;
+            spacing = ONE_CIRCLE / transform.childCount;
         }
 
         var isVertical = circleAxis == CircleAxis.Vertical;

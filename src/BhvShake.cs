@@ -106,7 +106,7 @@ public class BhvShake : MonoBehaviour
         float shakeZ = Random.Range(-1f, 1f) * _intensity.z;
 
 
-        if (decayMode == true)
+        if (decayMode)
         {
             // Each axis loses damping × deltaTime × 60 of itself, i.e. about 1% per 1/60 s frame
             // at damping 0.01. An axis at or below 0.01 snaps to 0.

@@ -37,7 +37,7 @@ public class BhvSpriteIndex : MonoBehaviour {
 
     void UpdateFromIndex(int value)
     {
-        SpriteRenderer spriteRenderer = GetComponent<SpriteRenderer>() as SpriteRenderer;
+        SpriteRenderer spriteRenderer = GetComponent<SpriteRenderer>();
         // Before Awake, or for an empty slot, the renderer's sprite is cleared.
         if (sprites[value] && afterAwake)
         {

@@ -19,7 +19,7 @@ namespace AlneNo.Vibrations
                 PlayerPrefs.SetInt("_ctrl_vibrate", IsSupportLightVibrate() ? 1 : 0);
             }
             // The fallback 1 is not reached, since the key is written just above.
-            canVibrate = PlayerPrefs.GetInt("_ctrl_vibrate", 1) == 1 ? true : false;
+            canVibrate = PlayerPrefs.GetInt("_ctrl_vibrate", 1) == 1;
         }
 
         public void Init()
