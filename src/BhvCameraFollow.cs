@@ -75,7 +75,7 @@ public class BhvCameraFollow : MonoBehaviour
 
         // The lerp factor is speed times deltaTime, so the camera eases in and does not arrive in
         // a fixed time. SetRotateSpeedUp multiplies it by 5 until its timer ends.
-        float _followLerpSpeedPlus = followLerpSpeed * followLerpSpeedPlus;
+        float lerpSpeed = followLerpSpeed * followLerpSpeedPlus;
 
         if (isLookAt)
         {
@@ -85,11 +85,11 @@ public class BhvCameraFollow : MonoBehaviour
         {
             var rota = new Vector3(defaultRotation.x, rotation.y, defaultRotation.z);
             transform.eulerAngles = new Vector3(Mathf.LerpAngle(transform.eulerAngles.x, rota.x,
-                    Time.deltaTime * _followLerpSpeedPlus),
-                Mathf.LerpAngle(transform.eulerAngles.y, rota.y, Time.deltaTime * _followLerpSpeedPlus),
-                Mathf.LerpAngle(transform.eulerAngles.z, rota.z, Time.deltaTime * _followLerpSpeedPlus));
+                    Time.deltaTime * lerpSpeed),
+                Mathf.LerpAngle(transform.eulerAngles.y, rota.y, Time.deltaTime * lerpSpeed),
+                Mathf.LerpAngle(transform.eulerAngles.z, rota.z, Time.deltaTime * lerpSpeed));
         }
 
-        transform.position = Vector3.Lerp(transform.position, pos, Time.deltaTime * _followLerpSpeedPlus);
+        transform.position = Vector3.Lerp(transform.position, pos, Time.deltaTime * lerpSpeed);
     }
 }
