@@ -155,8 +155,8 @@ public class BhvFSM : MonoBehaviour
     }
     public void ChangeState(string state)
     {
-        string lastState = GetState(state);
-        if (lastState == null)
+        string nextState = GetState(state);
+        if (nextState == null)
         {
             Debug.LogWarning("FSM:STATE " + state + " NOT IN LIST");
             return;
@@ -170,7 +170,7 @@ public class BhvFSM : MonoBehaviour
         }
         //在状态机里 缓存上一个状态 与 当前状态
         _preState = _currentState;
-        _currentState = lastState;
+        _currentState = nextState;
         duration = 0;
         //新状态enter函数
         SendMessage("On" + GetStringUpper(_currentState) + "Enter", null, SendMessageOptions.DontRequireReceiver);
