@@ -18,16 +18,16 @@ public class BhvHexLayout : MonoBehaviour
     public static int GetHexLayoutWidth(int childCount)
     {
         int radius = 0;
-        int tmp = childCount;
-        while (tmp > 0)
+        int remaining = childCount;
+        while (remaining > 0)
         {
             if (radius == 0)
             {
-                tmp--;
+                remaining--;
             }
             else
             {
-                tmp -= (radius * 6);
+                remaining -= (radius * 6);
             }
             radius += 1;
         } 
@@ -98,15 +98,15 @@ public class BhvHexLayout : MonoBehaviour
 
     void UpdateLayout()
     {
-        var a = GetHexLayoutPositions(boardRadius, width, innerRadius);
+        var positions = GetHexLayoutPositions(boardRadius, width, innerRadius);
         foreach (Transform child in transform)
         {
             // Children past the number of positions are hidden rather than stacked.
-            if (child.GetSiblingIndex() < a.Length)
+            if (child.GetSiblingIndex() < positions.Length)
             {
                 child.gameObject.SetActive(true);
-                var x = a[child.GetSiblingIndex()];
-                child.transform.localPosition = new Vector3(x.x, 0, x.y);
+                var position = positions[child.GetSiblingIndex()];
+                child.transform.localPosition = new Vector3(position.x, 0, position.y);
             }
             else
             {
