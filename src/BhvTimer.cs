@@ -25,7 +25,7 @@ public class BhvTimer : MonoBehaviour
     /// <summary>
     /// 记录当前循环次数
     /// </summary>
-    int loopTime;
+    int loopCount;
     [Tooltip("目标时间随机偏移值")]
     /// <summary>
     /// 当前随机系数
@@ -104,7 +104,7 @@ public class BhvTimer : MonoBehaviour
     /// </summary>
     public void StartTimer()
     {
-        loopTime = 0;
+        loopCount = 0;
         isRunning = true;
         endTime = targetTime;
     }
@@ -150,12 +150,12 @@ public class BhvTimer : MonoBehaviour
     {
         // Any overshoot past endTime is dropped.
         curTime = 0;
-        loopTime += 1;
+        loopCount += 1;
 
         OnTimeEvents?.Invoke();
 
         // targetLoop 0 or less repeats forever. Otherwise the timer stops after that many firings.
-        if (targetLoop >= 1 && loopTime >= targetLoop)
+        if (targetLoop >= 1 && loopCount >= targetLoop)
         {
             isRunning = false;
             return;
