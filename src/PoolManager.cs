@@ -47,20 +47,19 @@ public class PoolManager: MonoBehaviour
     /// </summary>
     public void InitPool(string loadPath, int size, PoolInflationType type = PoolInflationType.DOUBLE)
     {
-        string resPath = loadPath;
-        if (poolDict.ContainsKey(resPath))
+        if (poolDict.ContainsKey(loadPath))
         {
             return;
         }
 
-        var prefab = Resources.Load<GameObject>(resPath);
+        var prefab = Resources.Load<GameObject>(loadPath);
         if (prefab == null)
         {
-            Debug.LogError("[PourManager] Invalide prefab name for pooling :" + resPath);
+            Debug.LogError("[PourManager] Invalide prefab name for pooling :" + loadPath);
             return;
         }
 
-        poolDict[resPath] = new Pool(resPath, prefab, gameObject, size,type);
+        poolDict[loadPath] = new Pool(loadPath, prefab, gameObject, size,type);
     }
 
     /// <summary>
@@ -74,14 +73,13 @@ public class PoolManager: MonoBehaviour
             return;
         }
 
-        GameObject pre = prefab;
-        if (pre == null)
+        if (prefab == null)
         {
             Debug.LogError("[PourManager] Invalide prefab name for pooling :" + prefab);
             return;
         }
 
-        poolDict[prefab.name] = new Pool(prefab.name, pre, gameObject, size,type);
+        poolDict[prefab.name] = new Pool(prefab.name, prefab, gameObject, size,type);
     }
 
     /// <summary>
