@@ -51,7 +51,7 @@ public abstract class SineBase : MonoBehaviour
 
     [Header("====== 运行时 ======")]
     public float value;
-    protected float i;                        //对象运行时，实际的周期时间
+    protected float phase;                    //对象运行时，实际的周期时间
     [SerializeField]
     protected float mag;                     //实际偏移值              
     protected float initialValue;             //初始值        
@@ -63,12 +63,12 @@ public abstract class SineBase : MonoBehaviour
     {
         if (period == 0)
         {
-            i = 0;
+            phase = 0;
         }else
         {
             // Phase is in radians. Example: an offset of 1 with period 4 gives π/2.
-            i = periodOffset/ period * Mathf.PI * 2;
-            i += Random.Range(0, 1f) * periodOffsetRandom / period * Mathf.PI * 2;
+            phase = periodOffset/ period * Mathf.PI * 2;
+            phase += Random.Range(0, 1f) * periodOffsetRandom / period * Mathf.PI * 2;
         }
         mag = magnitude;
         mag += Random.Range(0, 1f) * magnitudeRandom;
@@ -95,7 +95,7 @@ public abstract class SineBase : MonoBehaviour
     public void setPase(float x)
     {
         // x is a fraction of a cycle: 0.25 gives π/2.
-        i = (x * Mathf.PI * 2) %_2pi;
+        phase = (x * Mathf.PI * 2) %_2pi;
         _UpdateFromPhase();
     }
 
@@ -146,13 +146,13 @@ public abstract class SineBase : MonoBehaviour
         // A period of 0 holds the phase at 0.
         if (period == 0)
         {
-            i = 0;
+            phase = 0;
         }else
         {
             // Advances by the fraction of the period that elapsed. Example: deltaTime 0.5 with
             // period 4 adds π/4.
-            i += t / period * _2pi;
-            i %= _2pi;
+            phase += t / period * _2pi;
+            phase %= _2pi;
         }
         _UpdateFromPhase();
     }
@@ -162,7 +162,7 @@ public abstract class SineBase : MonoBehaviour
     void _UpdateFromPhase()
     {
         //按波形的函数，计算值
-        float v = WaveFunc(i) * mag;
+        float v = WaveFunc(phase) * mag;
         value = v;
         UpdateFromPhase(value);
     }
