@@ -67,8 +67,8 @@ public abstract class SineBase : MonoBehaviour
         }else
         {
             // Phase is in radians. Example: an offset of 1 with period 4 gives π/2.
-            phase = periodOffset/ period * Mathf.PI * 2;
-            phase += Random.Range(0, 1f) * periodOffsetRandom / period * Mathf.PI * 2;
+            phase = periodOffset/ period * _2pi;
+            phase += Random.Range(0, 1f) * periodOffsetRandom / period * _2pi;
         }
         mag = magnitude;
         mag += Random.Range(0, 1f) * magnitudeRandom;
@@ -95,7 +95,7 @@ public abstract class SineBase : MonoBehaviour
     public void setPase(float x)
     {
         // x is a fraction of a cycle: 0.25 gives π/2.
-        phase = (x * Mathf.PI * 2) %_2pi;
+        phase = (x * _2pi) %_2pi;
         _UpdateFromPhase();
     }
 
