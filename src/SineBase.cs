@@ -162,8 +162,7 @@ public abstract class SineBase : MonoBehaviour
     void _UpdateFromPhase()
     {
         //按波形的函数，计算值
-        float v = WaveFunc(phase) * mag;
-        value = v;
+        value = WaveFunc(phase) * mag;
         UpdateFromPhase(value);
     }
 
