@@ -23,9 +23,9 @@ namespace VelbeTec
 			Debug.Log( str );
 		}
 
-		public static void SetSeed( int speed )
+		public static void SetSeed( int seed )
 		{
-			Singleton<MyRandom>.Instance.random = new System.Random( speed );
+			Singleton<MyRandom>.Instance.random = new System.Random( seed );
 		}
 
 		public static void ResetSeed()
@@ -158,7 +158,7 @@ namespace VelbeTec
 		public static IList<T> ListMultWeight<T>( IList<T> list, IList<int> weights, int count = 1 )
 		{
 			IList<T> inList = new List<T>( list );
-			IList<int> inWieghts = new List<int>( weights );
+			IList<int> inWeights = new List<int>( weights );
 			IList<T> resultList = new List<T>();
 
 			if( list.Count <= 1 )
@@ -171,16 +171,16 @@ namespace VelbeTec
 			T t;
 			for( int i = 0; i < count; i++ )
 			{
-				index = MyRandom.WeightIndex( inWieghts, inList.Count );
+				index = MyRandom.WeightIndex( inWeights, inList.Count );
 				// Clamping to the last index also catches -1 from WeightIndex.
-				if( index == -1 || index >= inWieghts.Count - 1 )
+				if( index == -1 || index >= inWeights.Count - 1 )
 				{
-					index = inWieghts.Count - 1;
+					index = inWeights.Count - 1;
 				}
 				t = inList[index];
 				resultList.Add( t );
 				// Weights and items are removed together so their indices stay aligned.
-				inWieghts.RemoveAt( index );
+				inWeights.RemoveAt( index );
 				inList.RemoveAt( index );
 			}
 			return resultList;
