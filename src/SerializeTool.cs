@@ -11,7 +11,7 @@ public class SerializeTool
     /// The shape comes from SplitTwice on rows '|' and items ',', as Save2DToString joins them.
     /// Without a converter, every cell is default(T) and only the shape is kept.
     /// </summary>
-    public static T[][] Load2DFromString<T>(string array2dStr, ConvertToObjectDelegate<T> unityAction = null)
+    public static T[][] Load2DFromString<T>(string array2dStr, ConvertToObjectDelegate<T> converter = null)
     {
         char              seperator  = ',';
         char              seperator2 = '|';
@@ -25,13 +25,13 @@ public class SerializeTool
             Array.Resize(ref dest[x], list[x].Length);
             for (int y = 0; y < dest[x].Length; y++)
             {
-                if (unityAction == null)
+                if (converter == null)
                 {
                     dest[x][y] = default(T);
                 }
                 else
                 {
-                    dest[x][y] = unityAction.Invoke(list[x][y]);
+                    dest[x][y] = converter.Invoke(list[x][y]);
                 }
             }
         }
@@ -45,7 +45,7 @@ public class SerializeTool
     /// Items are joined by ',' and rows by '|'. For example, [[1,2],[3]] gives "1,2|3", an empty
     /// row gives "1||2", and an empty outer array gives "".
     /// </summary>
-    public static string Save2DToString<T>(T[][] array2d, ConvertToStringDelegate<T> unityAction = null)
+    public static string Save2DToString<T>(T[][] array2d, ConvertToStringDelegate<T> converter = null)
     {
         System.Text.StringBuilder resultStr = new System.Text.StringBuilder();
         char                      seperator = ',';
@@ -54,14 +54,14 @@ public class SerializeTool
         {
             for (var listLevel1Index = 0; listLevel1Index < array2d[listLevel2Index].Length; listLevel1Index++)
             {
-                if (unityAction == null)
+                if (converter == null)
                 {
                     // Without a converter this calls ToString directly, so a null element throws.
                     resultStr.Append(array2d[listLevel2Index][listLevel1Index].ToString());
                 }
                 else
                 {
-                    resultStr.Append(unityAction.Invoke(array2d[listLevel2Index][listLevel1Index]));
+                    resultStr.Append(converter.Invoke(array2d[listLevel2Index][listLevel1Index]));
                 }
 
                 // No separator is written after the last item of a row or after the last row.
