@@ -30,18 +30,18 @@ namespace AlneNo.Vibrations
 
         private bool IsSupportLightVibrate()
         {
-            var str = SystemInfo.deviceModel;
+            var model = SystemInfo.deviceModel;
             //iPad不支持轻触震动
-            if (str.Contains("iPad"))
+            if (model.Contains("iPad"))
             {
                 return false;
             }
             //iphone7以上支持轻触震动
-            if (str.Contains("iPhone"))
+            if (model.Contains("iPhone"))
             {
                 // For "iPhone8,1" this takes "iPhone8" and strips it to 8, giving false. A failed
                 // parse leaves 0, which also gives false.
-                var version = str.Split(',')[0].Replace("iPhone", "");
+                var version = model.Split(',')[0].Replace("iPhone", "");
                 var vNumber = 0;
                 int.TryParse(version, out vNumber);
                 if (vNumber <= 8)
