@@ -12,9 +12,9 @@ namespace VelbeTec
         {
             // The epoch has an unspecified Kind and DateTime.Now is local, so this counts local
             // wall-clock milliseconds since 1970, not UTC.
-            DateTime st = new DateTime( 1970, 1, 1 );
+            DateTime epoch = new DateTime( 1970, 1, 1 );
             // Convert.ToInt64 rounds to the nearest millisecond.
-            return Convert.ToInt64( ( DateTime.Now - st ).TotalMilliseconds );
+            return Convert.ToInt64( ( DateTime.Now - epoch ).TotalMilliseconds );
         }
 
         /// <summary>
@@ -35,11 +35,11 @@ namespace VelbeTec
         /// <returns></returns>
         public static DateTime TimeStampToDateTime( long timestamp )
         {
-            DateTime dt = new DateTime( 1970, 1, 1 );
+            DateTime epoch = new DateTime( 1970, 1, 1 );
             TimeSpan toNow = TimeSpan.FromMilliseconds( timestamp );
             // The result has an unspecified Kind and uses the same local base as
             // GetCurrentTimestamp, so a round trip gives back local time.
-            return dt.Add( toNow );
+            return epoch.Add( toNow );
         }
 
         /// <summary>
