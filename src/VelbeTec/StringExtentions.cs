@@ -16,19 +16,19 @@ namespace VelbeTec
         public static string[][] SplitTwice( this string s, char split1, char split2 )
         {
             //换行分割
-            string[] rt = s.Split( new char[] { split1 } );
+            string[] lines = s.Split( new char[] { split1 } );
 
             // The static list is reused on each call. Only the returned array is new.
             _cacheList.Clear();
-            for( int i = 0; i < rt.Length; i++ )
+            for( int i = 0; i < lines.Length; i++ )
             {
                 // Empty lines are dropped, but empty fields inside a line are kept: "a,b\n\nc"
                 // gives [[a,b],[c]].
-                if( !string.IsNullOrEmpty( rt[i] ) )
+                if( !string.IsNullOrEmpty( lines[i] ) )
                 {
                     //单行下再按逗号分割
-                    string[] rt2 = rt[i].Split( new char[] { split2 } );
-                    _cacheList.Add( rt2 );
+                    string[] fields = lines[i].Split( new char[] { split2 } );
+                    _cacheList.Add( fields );
                 }
             }
             return _cacheList.ToArray();
