@@ -234,7 +234,7 @@ public class Bhv3DShapeLayout : MonoBehaviour
 
         // Distinct layer sizes in order of first appearance; a layer's index here decides how much
         // its radius shrinks and how far it turns.
-        List<int> heightTypes = heights.Select(p => p).GroupBy(p => p).Select(p => p.Key).ToList();
+        List<int> heightTypes = heights.GroupBy(p => p).Select(p => p.Key).ToList();
         if (towerInfo.autoSize)
         {
             //计算合适的bottomRadius
