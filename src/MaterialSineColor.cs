@@ -22,8 +22,6 @@ public class MaterialSineColor : SineBase
     /// </summary>
     public override void Init()
     {
-        var spriteRenderer = GetComponent<SpriteRenderer>();
-
         magnitude = 1;
         // Magnitude 1 keeps value within -1..1, which (value + 1) / 2 maps to a 0..1 lerp factor.
         initialValue = magnitude / 2;
