@@ -113,8 +113,7 @@ public class CameraSurround : MonoBehaviour
             {
                 // The scaler changes by axis*14*deltaTime and is held in 0.1..2. For example, axis
                 // 0.1 at 60 fps adds about 0.023.
-                var tempScaler = cameraScaler + axis * 14 * Time.deltaTime;
-                cameraScaler = Mathf.Clamp(tempScaler, 0.1f, 2.0f);
+                cameraScaler = Mathf.Clamp(cameraScaler + axis * 14 * Time.deltaTime, 0.1f, 2.0f);
             }
         }
 
