@@ -156,8 +156,8 @@ namespace VelbeTec
                 }
             }
 
-            //temp
-            List<T> temp = new List<T>();
+            //column
+            List<T> column = new List<T>();
             if (edgeDir.x != 0)
             {
                 // Column count comes from row 0, so every row must be at least that long.
@@ -165,24 +165,24 @@ namespace VelbeTec
                 {
 
                     //從陣列中把起始點所在的那一排資料拿出
-                    temp.Clear();
+                    column.Clear();
                     // A jagged array has no column storage, so each column is copied out, aligned
-                    // and written back; temp is reused across columns.
+                    // and written back; the column list is reused.
                     for (int j = 0; j < array2d.Length; j++)
                     {
-                        temp.Add(array2d[j][i]);
+                        column.Add(array2d[j][i]);
                     }
-                    T[] tempArr = temp.ToArray();
+                    T[] columnArray = column.ToArray();
 
 
                     //移動拿出來的陣列，並校正空位
-                    MoveAlginEdge(tempArr, edgeDir.x, CheckEmptyCallback);
+                    MoveAlginEdge(columnArray, edgeDir.x, CheckEmptyCallback);
 
 
                     //把校正完的結果放回原始陣列
-                    for (int j = 0; j < tempArr.Length; j++)
+                    for (int j = 0; j < columnArray.Length; j++)
                     {
-                        array2d[j][i] = tempArr[j];
+                        array2d[j][i] = columnArray[j];
                     }
                 }
             }
