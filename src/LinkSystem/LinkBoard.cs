@@ -115,12 +115,12 @@ namespace LinkSystem
         /// <param name="maxPair"></param>
         void UpdatePoolMatchIds(int curPair, int maxPair)
         {
-            // tempIDs is the pool of unused ids 0 to MatchIdMax - 1. tempIds collects the picks.
-            List<int> tempIDs = new List<int>();
-            List<int> tempIds = new List<int>();
+            // unusedIds starts as the ids 0 to MatchIdMax - 1. pickedIds collects the picks.
+            List<int> unusedIds = new List<int>();
+            List<int> pickedIds = new List<int>();
             for (int i = 0; i < MatchIdMax; i++)
             {
-                tempIDs.Add(i);
+                unusedIds.Add(i);
             }
 
             // Draws curPair distinct ids in random order, without replacement. curPair must not
@@ -128,13 +128,13 @@ namespace LinkSystem
             // give {17, 4, 22}.
             for (int i = 0; i < curPair; i++)
             {
-                var index = UnityEngine.Random.Range(0, tempIDs.Count);
-                var targetId = tempIDs[index];
-                tempIDs.Remove(targetId);
-                tempIds.Add(targetId);
+                var index = UnityEngine.Random.Range(0, unusedIds.Count);
+                var targetId = unusedIds[index];
+                unusedIds.Remove(targetId);
+                pickedIds.Add(targetId);
             }
 
-            pairIdArray = tempIds.ToArray();
+            pairIdArray = pickedIds.ToArray();
         }
 
         #endregion
