@@ -293,8 +293,8 @@ namespace LinkSystem
                         return false;
                     }
 
-                    var nsl = slotList[nx][ny];
-                    if (nsl.IsEmpty() || (sameMatchIdAsEmpty && nsl.GetMatchId() == slot.GetMatchId()))
+                    var neighbour = slotList[nx][ny];
+                    if (neighbour.IsEmpty() || (sameMatchIdAsEmpty && neighbour.GetMatchId() == slot.GetMatchId()))
                     {
                         return false;
                     }
@@ -348,15 +348,15 @@ namespace LinkSystem
         public List<ILinkSlot> GetSlots(bool getEmpty = false)
         {
             // Returns a new list on each call, in row-major order.
-            var temp = new List<ILinkSlot>();
+            var slots = new List<ILinkSlot>();
             Walk((slot, x, y) =>
             {
                 if (getEmpty || !slot.IsEmpty())
                 {
-                    temp.Add(slot);
+                    slots.Add(slot);
                 }
             });
-            return temp;
+            return slots;
         }
 
         public void PutChessAt(int x, int y, Chess blockCell, int matchId)
@@ -411,15 +411,15 @@ namespace LinkSystem
         {
             // Shuffles at most 100 times. On false, the board is left as the last shuffle made it
             // and lastMatchableFirstSlots keeps its previous value.
-            var iterator = 100;
+            var shufflesLeft = 100;
 
             while (true)
             {
-                var s = GetFirstMatchSlotsSolution();
+                var solution = GetFirstMatchSlotsSolution();
 
-                if (s != null && s.Length >= 2)
+                if (solution != null && solution.Length >= 2)
                 {
-                    lastMatchableFirstSlots = s;
+                    lastMatchableFirstSlots = solution;
                     return true;
                 }
 
@@ -429,9 +429,9 @@ namespace LinkSystem
                 // Only data moves here; Refresh is needed to move the pieces.
                 ShuffleData(false);
 
-                iterator--;
+                shufflesLeft--;
 
-                if (iterator <= 0)
+                if (shufflesLeft <= 0)
                 {
                     break;
                 }
@@ -763,7 +763,7 @@ namespace LinkSystem
         public bool IsBoardEmpty()
         {
             // A 0x0 board counts as empty.
-            var emptyCount = false;
+            var hasFilledSlot = false;
 
             for (int x = 0; x < slotList.Length; x++)
             {
@@ -771,7 +771,7 @@ namespace LinkSystem
                 {
                     if (!slotList[x][y].IsEmpty())
                     {
-                        emptyCount = true;
+                        hasFilledSlot = true;
                         // Leaves only the inner loop. The result is already decided and the outer
                         // loop just keeps scanning.
                         break;
@@ -779,7 +779,7 @@ namespace LinkSystem
                 }
             }
 
-            return emptyCount == false;
+            return !hasFilledSlot;
         }
 
         public ILinkSlot GetSlotRandom(bool getEmpty = true)
