@@ -258,8 +258,7 @@ namespace LinkSystem
         {
             // On success, result runs src, the turn points, then dest. On failure it is an empty
             // array.
-            var res = LinkSearch.MatchBlockTwo(slotList, src, dest, out result);
-            return res;
+            return LinkSearch.MatchBlockTwo(slotList, src, dest, out result);
         }
 
         /// <summary>

@@ -203,8 +203,7 @@ namespace LinkSystem
             }
 
             //判定不需要转角
-            var flag = MatchBlock(dataList, srcPt, destPt, ignoreBlock);
-            if (flag)
+            if (MatchBlock(dataList, srcPt, destPt, ignoreBlock))
             {
                 return _tempList.ToArray();
             }
