@@ -26,9 +26,9 @@ namespace LinkSystem
             switch (matchId)
             {
                 // Only 100 and 101 map to items. Every other id is an ordinary tile.
-                case 100:
+                case (int)ChessItemType.RedPacket:
                     return ChessItemType.RedPacket;
-                case 101:
+                case (int)ChessItemType.Hammer:
                     return ChessItemType.Hammer;
             }
 
