@@ -283,9 +283,9 @@ public class BoardDrawer : MonoBehaviour
         var tmpY = boardSize.y;
         this.boardSize = new Vector2(tmpX, tmpY);
 
-        var one = tmpX / this.row;
-        var two = tmpY / this.col;
-        this.cellSize = Mathf.Min(one, two);
+        var cellSizeW = tmpX / this.row;
+        var cellSizeH = tmpY / this.col;
+        this.cellSize = Mathf.Min(cellSizeW, cellSizeH);
         var tmpPaddingX = (boardSize.x - cellSize * this.row) / 2;
         var tmpPaddingY = (boardSize.y - cellSize * this.col) / 2;
         _leftMinPosition = new Vector2(tmpPaddingX, tmpPaddingY) + boardOriginPos;
@@ -348,7 +348,7 @@ public class BoardDrawer : MonoBehaviour
         return new Vector2Int(Mathf.CeilToInt(tmpPosition.x), Mathf.CeilToInt(tmpPosition.y));
     }
 
-    Vector2 halfCellSize = Vector2.zero;
+    Vector2 minusHalfCellSize = Vector2.zero;
     // Update is called once per frame
     void Update()
     {
@@ -366,8 +366,8 @@ public class BoardDrawer : MonoBehaviour
             }
 
             //计算step转化为坐标
-            halfCellSize.x = -0.5f * cellSize;
-            halfCellSize.y = -0.5f * cellSize;
+            minusHalfCellSize.x = -0.5f * cellSize;
+            minusHalfCellSize.y = -0.5f * cellSize;
             Vector2 localPosition = Vector2.zero;
             RectTransformUtility.ScreenPointToLocalPointInRectangle(
                 boardContent.GetComponent<RectTransform>(),
@@ -375,18 +375,18 @@ public class BoardDrawer : MonoBehaviour
                 rootCanvas.worldCamera,
                 out localPosition);
 
-            var curVector2Int = ConvertToGridPos(localPosition + halfCellSize);
+            var clickedCell = ConvertToGridPos(localPosition + minusHalfCellSize);
 
             // Only the clicked cell must be on the board. Shape stamps may reach off the edge;
             // SetOneBlock drops those parts.
-            if (curVector2Int.x >= 0 && curVector2Int.y >= 0 && curVector2Int.x < slotList.Length &&
-                curVector2Int.y < slotList[0].Length)
+            if (clickedCell.x >= 0 && clickedCell.y >= 0 && clickedCell.x < slotList.Length &&
+                clickedCell.y < slotList[0].Length)
             {
                 switch (drawShape)
                 {
                     case 0:
                         {
-                            this.SetOneBlock(curVector2Int, slot);
+                            this.SetOneBlock(clickedCell, slot);
                             break;
                         }
                     case 1:
@@ -397,7 +397,7 @@ public class BoardDrawer : MonoBehaviour
                             {
                                 for (int j = -1; j < 1; j++)
                                 {
-                                    this.SetOneBlock(curVector2Int + new Vector2Int(i, j), slot);
+                                    this.SetOneBlock(clickedCell + new Vector2Int(i, j), slot);
                                 }
                             }
                             break;
@@ -405,11 +405,11 @@ public class BoardDrawer : MonoBehaviour
                     // Shape 2: a plus sign centered on the clicked cell.
                     case 2:
                         {
-                            this.SetOneBlock(curVector2Int + new Vector2Int(0, 0), slot);
-                            this.SetOneBlock(curVector2Int + new Vector2Int(0, 1), slot);
-                            this.SetOneBlock(curVector2Int + new Vector2Int(1, 0), slot);
-                            this.SetOneBlock(curVector2Int + new Vector2Int(0, -1), slot);
-                            this.SetOneBlock(curVector2Int + new Vector2Int(-1, 0), slot);
+                            this.SetOneBlock(clickedCell + new Vector2Int(0, 0), slot);
+                            this.SetOneBlock(clickedCell + new Vector2Int(0, 1), slot);
+                            this.SetOneBlock(clickedCell + new Vector2Int(1, 0), slot);
+                            this.SetOneBlock(clickedCell + new Vector2Int(0, -1), slot);
+                            this.SetOneBlock(clickedCell + new Vector2Int(-1, 0), slot);
                             break;
                         }
                     // Shape 3 fills the whole board whenever the click lands on it.
