@@ -61,12 +61,12 @@ public class UIManager : MonoBehaviour {
             foreach (Transform item in base.transform) {
                 T component = item.GetComponent<T>();
                 if (component != null) {
-                    GameObject gameObject = null;
+                    GameObject windowObject = null;
                     // T is generic, so the gameObject property is read through reflection.
                     PropertyInfo property = component.GetType().GetProperty("gameObject");
-                    gameObject = (GameObject)property.GetValue(component);
-                    if (gameObject != null) {
-                        gameObject.SetActive(value: true);
+                    windowObject = (GameObject)property.GetValue(component);
+                    if (windowObject != null) {
+                        windowObject.SetActive(value: true);
                         result = component;
                         break;
                     }
@@ -76,23 +76,23 @@ public class UIManager : MonoBehaviour {
             if (result == null) {
                 GameObject fromPrefab = GetFromPrefab<T>();
                 if (fromPrefab != null) {
-                    GameObject gameObject2 = UnityEngine.Object.Instantiate(fromPrefab);
-                    gameObject2.transform.SetParent(base.transform);
+                    GameObject windowObject = UnityEngine.Object.Instantiate(fromPrefab);
+                    windowObject.transform.SetParent(base.transform);
                     // Resets the local transform after reparenting so the new screen sits at the
                     // manager's origin with unit scale.
-                    gameObject2.transform.localScale = Vector3.one;
-                    gameObject2.transform.localEulerAngles = Vector3.zero;
-                    gameObject2.transform.localPosition = Vector3.zero;
-                    RectTransform component2 = gameObject2.GetComponent<RectTransform>();
-                    if ((bool)component2) {
+                    windowObject.transform.localScale = Vector3.one;
+                    windowObject.transform.localEulerAngles = Vector3.zero;
+                    windowObject.transform.localPosition = Vector3.zero;
+                    RectTransform rectTransform = windowObject.GetComponent<RectTransform>();
+                    if ((bool)rectTransform) {
                         // Zero offsets stretch the rect to fill the parent when its anchors span
                         // it.
-                        component2.offsetMin = new Vector2(0f, 0f);
-                        component2.offsetMax = new Vector2(0f, 0f);
+                        rectTransform.offsetMin = new Vector2(0f, 0f);
+                        rectTransform.offsetMax = new Vector2(0f, 0f);
                     }
 
-                    gameObject2.SetActive(value: true);
-                    result = gameObject2.GetComponent<T>();
+                    windowObject.SetActive(value: true);
+                    result = windowObject.GetComponent<T>();
                 }
             }
         }
