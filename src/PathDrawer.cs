@@ -146,7 +146,7 @@ public class PathDrawer : MonoBehaviour
     {
         Vector3 localStart = start;
         Vector3 localEnd = end;
-        Transform path = Instantiate(linePrefab) as Transform;
+        Transform path = Instantiate(linePrefab);
         path.gameObject.SetActive(true);
         path.SetParent(transform);
         path.transform.localPosition = localStart;
@@ -186,7 +186,7 @@ public class PathDrawer : MonoBehaviour
         // Converted to world space first because parenting keeps the local pose, and the world
         // position is then set directly.
         Vector3 pos = transform.TransformPoint(localPos);
-        Transform circle = Instantiate(circlePrefab) as Transform;
+        Transform circle = Instantiate(circlePrefab);
         circle.gameObject.SetActive(true);
         circle.SetParent(transform, false);
         circle.transform.position = pos;

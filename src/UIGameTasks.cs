@@ -81,7 +81,7 @@ public class UIGameTasks : MonoBehaviour
             var taskType = (int)double.Parse((string)itemObj["TaskType"], System.Globalization.CultureInfo.InvariantCulture);
             var parameter = double.Parse((string)itemObj["Parameter"], System.Globalization.CultureInfo.InvariantCulture);
 
-            TaskInfo taskInfo = new TaskInfo(taskID, nextTaskId, parameter, (int)taskType);
+            TaskInfo taskInfo = new TaskInfo(taskID, nextTaskId, parameter, taskType);
             taskInfo.hasGotReward = hasGotRewardTaskIds.Contains(taskID);
 
             // A task whose type is not 1 to 5 falls through every case and is dropped.
@@ -396,7 +396,7 @@ public class UIGameTasks : MonoBehaviour
         var background = taskObject.transform.Find("ProgressBar/Background").gameObject;
 
         //任务栏满进度后不再增长
-        float progress = ((float)currentProgress / (float)totalProgress);
+        float progress = ((float)currentProgress / totalProgress);
         if (progress > 1)
         {
             progress = 1;

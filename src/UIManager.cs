@@ -30,7 +30,7 @@ public class UIManager : MonoBehaviour {
     }
 
     public void LockUserTouch(bool _lock) {
-        if ((bool)this.mUILockMask) {
+        if (this.mUILockMask) {
             this.mUILockMask.transform.SetAsLastSibling();
             this.mUILockMask.SetActive(_lock);
         }
@@ -84,7 +84,7 @@ public class UIManager : MonoBehaviour {
                     windowObject.transform.localEulerAngles = Vector3.zero;
                     windowObject.transform.localPosition = Vector3.zero;
                     RectTransform rectTransform = windowObject.GetComponent<RectTransform>();
-                    if ((bool)rectTransform) {
+                    if (rectTransform) {
                         // Zero offsets stretch the rect to fill the parent when its anchors span
                         // it.
                         rectTransform.offsetMin = new Vector2(0f, 0f);
