@@ -161,7 +161,7 @@ public class UIGameTasks : MonoBehaviour
         TaskInfo currentTaskInfo = onlineTasksLink; //取出第一个任务
         while (true)
         {
-            if (currentTaskInfo.hasGotReward == true)
+            if (currentTaskInfo.hasGotReward)
             {
                 //已领取过任务，尝试获取下一个任务
                 if (currentTaskInfo.nextTaskInfo != null)
@@ -201,7 +201,7 @@ public class UIGameTasks : MonoBehaviour
 
         while (true)
         {
-            if (currentTaskInfo.hasGotReward == true)
+            if (currentTaskInfo.hasGotReward)
             {
                 //已领取过任务，尝试获取下一个任务
                 if (currentTaskInfo.nextTaskInfo != null)
@@ -238,7 +238,7 @@ public class UIGameTasks : MonoBehaviour
         TaskInfo currentTaskInfo = openRedPacketTasksLink; //取出第一个任务
         while (true)
         {
-            if (currentTaskInfo.hasGotReward == true)
+            if (currentTaskInfo.hasGotReward)
             {
                 //已领取过任务，尝试获取下一个任务
                 if (currentTaskInfo.nextTaskInfo != null)
@@ -276,7 +276,7 @@ public class UIGameTasks : MonoBehaviour
 
         while (true)
         {
-            if (currentTaskInfo.hasGotReward == true)
+            if (currentTaskInfo.hasGotReward)
             {
                 //已领取过任务，尝试获取下一个任务
                 if (currentTaskInfo.nextTaskInfo != null)
@@ -298,7 +298,7 @@ public class UIGameTasks : MonoBehaviour
         }
 
         //已成功签到
-        var signedInCount = (UIGameDailySigned.HasSignedToday() == true) ? 1 : 0;
+        var signedInCount = UIGameDailySigned.HasSignedToday() ? 1 : 0;
         var targetCount = (int)currentTaskInfo.param;
         bool isFinished = signedInCount >= targetCount;
         var taskDescription = "成功签到" + signedInCount + "次";
@@ -314,7 +314,7 @@ public class UIGameTasks : MonoBehaviour
 
         while (true)
         {
-            if (currentTaskInfo.hasGotReward == true)
+            if (currentTaskInfo.hasGotReward)
             {
                 //已领取过任务，尝试获取下一个任务
                 if (currentTaskInfo.nextTaskInfo != null)
@@ -361,7 +361,7 @@ public class UIGameTasks : MonoBehaviour
         var uiFrameIndex = taskObject.transform.Find("Button").gameObject.GetComponent<UIFrameIndex>();
 
         //任务没完成情况，显示去完成
-        if (isTaskFinish == false)
+        if (!isTaskFinish)
         {
             text.text = "去完成";
             uiFrameIndex.index = 0;
@@ -370,7 +370,7 @@ public class UIGameTasks : MonoBehaviour
         else
         {
             //任务完成情况，显示领奖励
-            if (hasGotRewarded == false)
+            if (!hasGotRewarded)
             {
                 text.text = "领奖励";
                 uiFrameIndex.index = 1;
