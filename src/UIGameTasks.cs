@@ -183,8 +183,7 @@ public class UIGameTasks : MonoBehaviour
         }
 
         // Whole minutes only, e.g. 359 seconds shows as 5 minutes.
-        var temp = GameSave.totalPlayTimeSeconds / 60;
-        var onlineMinutes = (int)temp;
+        var onlineMinutes = (int)(GameSave.totalPlayTimeSeconds / 60);
         var targetMinutes = (int)currentTaskInfo.param;
 
         bool isFinished = onlineMinutes >= targetMinutes;
@@ -389,8 +388,7 @@ public class UIGameTasks : MonoBehaviour
 
         //设置进度条
         var progressText = taskObject.transform.Find("ProgressBar/Text").GetComponent<Text>();
-        var progressStr = currentProgress + "/" + totalProgress;
-        progressText.text = progressStr;
+        progressText.text = currentProgress + "/" + totalProgress;
 
         var foreground = taskObject.transform.Find("ProgressBar/Foreground").gameObject;
         var background = taskObject.transform.Find("ProgressBar/Background").gameObject;
