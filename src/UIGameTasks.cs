@@ -63,14 +63,14 @@ public class UIGameTasks : MonoBehaviour
 
         // Claimed IDs come back as strings, matching the string taskID used in the Contains check
         // below.
-        var hasGotRewardIds = PlayerPrefs.GetString(PREF_KEY_HAS_GOT_REWARD_TASK_IDS, "[]");
-        hasGotRewardTaskIds = JsonConvert.DeserializeObject<ArrayList>(hasGotRewardIds);
+        var hasGotRewardIdsJson = PlayerPrefs.GetString(PREF_KEY_HAS_GOT_REWARD_TASK_IDS, "[]");
+        hasGotRewardTaskIds = JsonConvert.DeserializeObject<ArrayList>(hasGotRewardIdsJson);
 
         // Reads the config through the working directory, so the same path must exist relative to
         // wherever the app is started.
         var taskConfig = System.IO.File.ReadAllText(System.Environment.CurrentDirectory + "/Assets/Config/Task.json");
-        JObject obj = JObject.Parse(taskConfig);
-        var list = (JArray)obj["list"];
+        JObject taskConfigRoot = JObject.Parse(taskConfig);
+        var list = (JArray)taskConfigRoot["list"];
         foreach (var item in list)
         {
             var itemObj = (JObject)item;
@@ -189,8 +189,8 @@ public class UIGameTasks : MonoBehaviour
         bool isFinished = onlineMinutes >= targetMinutes;
         var taskDescription = "累计在线" + targetMinutes + "分钟";
 
-        var taskObject1 = transform.Find("Content/Task1").gameObject;
-        SetTaskUI(taskObject1, taskDescription, isFinished, currentTaskInfo.hasGotReward, onlineMinutes, targetMinutes);
+        var taskObject = transform.Find("Content/Task1").gameObject;
+        SetTaskUI(taskObject, taskDescription, isFinished, currentTaskInfo.hasGotReward, onlineMinutes, targetMinutes);
     }
 
     //刷新通关
@@ -227,8 +227,8 @@ public class UIGameTasks : MonoBehaviour
 
         var taskDescription = "累计通关" + targetLevel + "关";
 
-        var taskObject1 = transform.Find("Content/Task2").gameObject;
-        SetTaskUI(taskObject1, taskDescription, isFinished, currentTaskInfo.hasGotReward, GameSave.data.level, targetLevel);
+        var taskObject = transform.Find("Content/Task2").gameObject;
+        SetTaskUI(taskObject, taskDescription, isFinished, currentTaskInfo.hasGotReward, GameSave.data.level, targetLevel);
 
     }
     //刷新红包
@@ -264,8 +264,8 @@ public class UIGameTasks : MonoBehaviour
         // The description shows the number opened so far rather than the target count.
         var taskDescription = "累计开红包" + openRedPacketCount + "个";
 
-        var taskObject1 = transform.Find("Content/Task3").gameObject;
-        SetTaskUI(taskObject1, taskDescription, isFinished, currentTaskInfo.hasGotReward, openRedPacketCount, targetCount);
+        var taskObject = transform.Find("Content/Task3").gameObject;
+        SetTaskUI(taskObject, taskDescription, isFinished, currentTaskInfo.hasGotReward, openRedPacketCount, targetCount);
     }
     //刷新签到
     public void RefreshSignInTaskUI()
@@ -302,8 +302,8 @@ public class UIGameTasks : MonoBehaviour
         bool isFinished = signedInCount >= targetCount;
         var taskDescription = "成功签到" + signedInCount + "次";
 
-        var taskObject1 = transform.Find("Content/Task4").gameObject;
-        SetTaskUI(taskObject1, taskDescription, isFinished, currentTaskInfo.hasGotReward, signedInCount, targetCount);
+        var taskObject = transform.Find("Content/Task4").gameObject;
+        SetTaskUI(taskObject, taskDescription, isFinished, currentTaskInfo.hasGotReward, signedInCount, targetCount);
     }
 
     //刷新提现任务显示
@@ -340,8 +340,8 @@ public class UIGameTasks : MonoBehaviour
         bool isFinished = false;
         var taskDescription = "申请提现" + applyWithdrawCount + "次";
 
-        var taskObject1 = transform.Find("Content/Task5").gameObject;
-        SetTaskUI(taskObject1, taskDescription, isFinished, currentTaskInfo.hasGotReward, applyWithdrawCount, targetCount);
+        var taskObject = transform.Find("Content/Task5").gameObject;
+        SetTaskUI(taskObject, taskDescription, isFinished, currentTaskInfo.hasGotReward, applyWithdrawCount, targetCount);
     }
 
 
