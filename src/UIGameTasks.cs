@@ -347,11 +347,11 @@ public class UIGameTasks : MonoBehaviour
 
 
     //设置UI
-    //taksDescription 任务描述
-    //isFinished是否完成
+    //taskDescription 任务描述
+    //isTaskFinish是否完成
     //hasGotRewarded是否领取过奖励
-    //CurrentProgress当前任务进度
-    //toalProgress任务需要的总进度
+    //currentProgress当前任务进度
+    //totalProgress任务需要的总进度
     public void SetTaskUI(GameObject taskObject, string taskDescription, bool isTaskFinish, bool hasGotRewarded, int currentProgress, int totalProgress)
     {
         //设置按钮显示
