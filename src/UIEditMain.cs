@@ -46,10 +46,10 @@ public class UIEditMain : MonoBehaviour
         });
         pairsField.onEndEdit.AddListener((v) =>
         {
-            int tmp = 3;
-            int.TryParse(v, out tmp);
+            int pairs = 3;
+            int.TryParse(v, out pairs);
             // A failed parse sets 0 (TryParse overwrites the initial 3), and 0 is stored.
-            LastEditPairs = tmp;
+            LastEditPairs = pairs;
         });
     }
 
@@ -93,25 +93,25 @@ public class UIEditMain : MonoBehaviour
             case "paste_all":
                 {
                     var splitChar = "\t";
-                    var tmpList = GUIUtility.systemCopyBuffer.Split(new string[] { splitChar },
+                    var fields = GUIUtility.systemCopyBuffer.Split(new string[] { splitChar },
                         StringSplitOptions.None);
-                    var tmpValue = 0;
-                    int.TryParse(tmpList[0], out tmpValue);
+                    var pairs = 0;
+                    int.TryParse(fields[0], out pairs);
                     // A pair count of 0 or one that fails to parse keeps the current value;
                     // missing later fields also keep theirs.
-                    if (tmpList.Length > 0 && tmpValue != 0)
+                    if (fields.Length > 0 && pairs != 0)
                     {
-                        LastEditPairs = tmpValue;
+                        LastEditPairs = pairs;
                     }
 
-                    if (tmpList.Length > 1)
+                    if (fields.Length > 1)
                     {
-                        LastEditCommand = tmpList[1];
+                        LastEditCommand = fields[1];
                     }
 
-                    if (tmpList.Length > 2)
+                    if (fields.Length > 2)
                     {
-                        LastEditBoard = tmpList[2];
+                        LastEditBoard = fields[2];
                     }
 
                     RefreshData();
