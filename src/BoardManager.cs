@@ -272,15 +272,15 @@ public class BoardManager : MonoBehaviour
 			return;
 		}
 
-		var slot0 = slots[0].GetCell();
-		var slot1 = slots[1].GetCell();
+		var chess0 = slots[0].GetCell();
+		var chess1 = slots[1].GetCell();
 		Vector2Int[] gridPath = new Vector2Int[0];
 
 		// The hint path is drawn only if the cached pair still matches.
-		if (board.Match(slot0, slot1, out gridPath))
+		if (board.Match(chess0, chess1, out gridPath))
 		{
-			slot0.SetTipsAnimation(true);
-			slot1.SetTipsAnimation(true);
+			chess0.SetTipsAnimation(true);
+			chess1.SetTipsAnimation(true);
 			ShowTipsMatchPath(gridPath);
 		}
 	}
