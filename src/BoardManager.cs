@@ -123,7 +123,7 @@ public class BoardManager : MonoBehaviour
 		{
 			var cell = Instantiate(cellPrefab).GetComponent<RectTransform>();
 			cell.transform.SetParent(boardRoot);
-			cell.GetComponent<RectTransform>().sizeDelta = Vector2.one * board.cellSize;
+			cell.sizeDelta = Vector2.one * board.cellSize;
 			Chess blockCell = cell.GetComponent<Chess>();
 			cellData.BindCell(blockCell);
 		});
