@@ -94,30 +94,30 @@ public class UIGameDailySigned : MonoBehaviour
         GameObject signedTodayButtonObj = transform.Find("Content/ButtonSignin").gameObject;
         var sineScaleScript = signedTodayButtonObj.GetComponent<BhvSine>();
         var uiFrameChangeScript = signedTodayButtonObj.GetComponent<UIFrameIndex>();
-        var buttonIsInteractibleScript = signedTodayButtonObj.GetComponent<Button>();
+        var signedTodayButton = signedTodayButtonObj.GetComponent<Button>();
         var signedTodayButtonText = transform.Find("Content/ButtonSignin/ButtonText").GetComponent<Text>();
         if (HasSignedToday())
         {
             signedTodayButtonText.text = "已签到";
             sineScaleScript.enabled = false;
             uiFrameChangeScript.index = 1;
-            buttonIsInteractibleScript.interactable = false;
+            signedTodayButton.interactable = false;
         }
         else
         {
             signedTodayButtonText.text = "点击签到";
             sineScaleScript.enabled = true;
             uiFrameChangeScript.index = 0;
-            buttonIsInteractibleScript.interactable = true;
+            signedTodayButton.interactable = true;
         }
     }
 
     public static bool HasSignedToday()
     {
         // With no save the stored time is 0, which is treated as not on the same day as now.
-        long timestamp = long.Parse(PlayerPrefs.GetString(PREF_KEY_LAST_SIGNED_TIMESTAMP, "0"));
-        long currentTimestamps = TimeUtils.GetCurrentTimestamp();
-        return TimeUtils.IsSameDay(timestamp, currentTimestamps);
+        long lastSignedTimestamp = long.Parse(PlayerPrefs.GetString(PREF_KEY_LAST_SIGNED_TIMESTAMP, "0"));
+        long currentTimestamp = TimeUtils.GetCurrentTimestamp();
+        return TimeUtils.IsSameDay(lastSignedTimestamp, currentTimestamp);
     }
 
     public static int GetHasSignedDayCount()
