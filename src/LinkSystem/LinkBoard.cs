@@ -312,26 +312,24 @@ namespace LinkSystem
         /// <returns></returns>
         public ILinkSlot[] GetFirstMatchSlotsSolution()
         {
-            // This local list shadows the field, so the path search below gets the grid through
-            // this.slotList.
-            var slotList = GetSlots();
-            for (int i = 0; i < slotList.Count; i++)
+            var filledSlots = GetSlots();
+            for (int i = 0; i < filledSlots.Count; i++)
             {
-                var src = slotList[i];
+                var src = filledSlots[i];
                 // Skipping enclosed slots only saves work, because such a slot cannot start a
                 // path.
                 if (IsSlotSurrounded(src, true))
                 {
                     continue;
                 }
-                for (int j = 0; j < slotList.Count; j++)
+                for (int j = 0; j < filledSlots.Count; j++)
                 {
                     // Pairs are tried in row-major order, so the same layout always gives the same
                     // pair. Both slots' GridPosition must be current.
-                    if (slotList[j] != slotList[i] && slotList[j].GetMatchId() == slotList[i].GetMatchId() &&
-                        LinkSearch.MatchBlockTwo(this.slotList, slotList[i].GridPosition, slotList[j].GridPosition) != null)
+                    if (filledSlots[j] != filledSlots[i] && filledSlots[j].GetMatchId() == filledSlots[i].GetMatchId() &&
+                        LinkSearch.MatchBlockTwo(this.slotList, filledSlots[i].GridPosition, filledSlots[j].GridPosition) != null)
                     {
-                        return new ILinkSlot[] { slotList[i], slotList[j] };
+                        return new ILinkSlot[] { filledSlots[i], filledSlots[j] };
                     }
                 }
             }
@@ -444,13 +442,13 @@ namespace LinkSystem
         /// </summary>
         public void FillMatchId()
         {
-            var slotList = GetSlots();
+            var filledSlots = GetSlots();
             // An odd number of filled slots cannot all be paired, so the last one in row-major
             // order is blanked. Example: 63 filled slots leave 62, dealt as 31 pairs.
-            if (slotList.Count % 2 == 1)
+            if (filledSlots.Count % 2 == 1)
             {
-                var empty = slotList[slotList.Count - 1];
-                slotList.Remove(empty);
+                var empty = filledSlots[filledSlots.Count - 1];
+                filledSlots.Remove(empty);
                 empty.SetEmpty();
             }
 
@@ -459,7 +457,7 @@ namespace LinkSystem
             // The pool is filled once and ids are never taken out, so each pair's id is drawn
             // uniformly from pairIdArray and ids may repeat. pairIdArray must not be empty here,
             // or indexing the empty pool throws.
-            while (slotList.Count >= 2)
+            while (filledSlots.Count >= 2)
             {
                 if (pairIdPool.Count == 0)
                 {
@@ -473,14 +471,14 @@ namespace LinkSystem
                 var idPair = pairIdPool[idPairIndex];
                 // Both slots are picked at random and removed from the list. Every filled slot
                 // gets exactly one id, and ids are always dealt in twos.
-                var cellAIndex = UnityEngine.Random.Range(0, slotList.Count);
-                var cellA = slotList[cellAIndex];
-                slotList.RemoveAt(cellAIndex);
+                var cellAIndex = UnityEngine.Random.Range(0, filledSlots.Count);
+                var cellA = filledSlots[cellAIndex];
+                filledSlots.RemoveAt(cellAIndex);
                 cellA.SetMatchId(idPair);
 
-                var cellBIndex = UnityEngine.Random.Range(0, slotList.Count);
-                var cellB = slotList[cellBIndex];
-                slotList.RemoveAt(cellBIndex);
+                var cellBIndex = UnityEngine.Random.Range(0, filledSlots.Count);
+                var cellB = filledSlots[cellBIndex];
+                filledSlots.RemoveAt(cellBIndex);
                 cellB.SetMatchId(idPair);
             }
 
