@@ -336,15 +336,15 @@ namespace LinkSystem
 
             // Full path: src, zero to two turn points, then dest. Example: a path with one turn
             // gives three points.
-            var temp = new List<Vector2Int>();
-            temp.Add(src.GridPosition);
+            var fullPath = new List<Vector2Int>();
+            fullPath.Add(src.GridPosition);
             for (int j = 0; j < path.Length; j++)
             {
-                temp.Add(path[j]);
+                fullPath.Add(path[j]);
             }
 
-            temp.Add(dest.GridPosition);
-            result = temp.ToArray();
+            fullPath.Add(dest.GridPosition);
+            result = fullPath.ToArray();
             return true;
         }
 
