@@ -5,9 +5,9 @@ public class GameSave : VelbeTec.Singleton<GameSave> {
     private const string PREF_KEY_GAME = "game";
     private const string PREF_KEY_TOTAL_PLAY_TIME_SECONDS = "total_play_time_seconds";
     
-    public static SaveData data => VelbeTec.Singleton<GameSave>.Instance._save;
+    public static SaveData data => Instance._save;
 
-    public static long totalPlayTimeSeconds => VelbeTec.Singleton<GameSave>.Instance._totalPlayTimeSeconds;
+    public static long totalPlayTimeSeconds => Instance._totalPlayTimeSeconds;
 
     private long _totalPlayTimeSeconds;
     
