@@ -152,8 +152,8 @@ public class BoardDrawer : MonoBehaviour
         {
             for (int j = 0; j < slotList[i].Length; j++)
             {
-                var isBlock = slotList[i][j];
-                if (isBlock != 0)
+                var cellValue = slotList[i][j];
+                if (cellValue != 0)
                 {
                     drawBlockCount++;
                 }
@@ -165,7 +165,7 @@ public class BoardDrawer : MonoBehaviour
                 {
                     // Dark grey marks an empty cell, light grey a block; SetOneBlock uses the same
                     // two colors.
-                    var color = isBlock == 0 ? new Color(0.14f, 0.14f, 0.14f, 1) : new Color(0.7f, 0.7f, 0.7f, 1);
+                    var color = cellValue == 0 ? new Color(0.14f, 0.14f, 0.14f, 1) : new Color(0.7f, 0.7f, 0.7f, 1);
                     child.GetChild(0).GetComponent<Image>().color = color;
                 }
             }
